@@ -3,8 +3,6 @@ using System.Windows;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using canapi;
-using CarlosAg.ExcelXmlWriter;
 using System.Data;
 
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Peak.Can.Basic;
 using TPCANHandle = System.UInt16;
-using CarlosAg.ExcelXmlWriter;
 
 namespace Configurador_Valralin
 {

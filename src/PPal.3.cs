@@ -1,5 +1,3 @@
-using Menu;
-using canapi_csharp;
 using System;
 using System.Drawing;
 using System.IO.Ports;
@@ -7,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Resources;
 using System.Runtime.InteropServices;  //Para usar la libreria FindWindow
-using CarlosAg.ExcelXmlWriter;
 using System.Diagnostics;
 
 namespace Configurador_Valralin

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using canapi_csharp;
 using System.Timers;
-using CarlosAg.ExcelXmlWriter;
 
 namespace Configurador_Valralin
 {

@@ -8,7 +8,6 @@ namespace Configurador_Valralin
         private TreeView tv_TeleSeñal;
         public Control_CAN cc;
         private bool LecturaTS;
-        public ulong[,] TeleSeñal;
 
         private void btn_LeerTeleSeñal_Click(object sender, EventArgs e)
         {

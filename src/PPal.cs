@@ -83,10 +83,10 @@ namespace Configurador_Valralin
 
 		public Pen BlackPen = new Pen(Brushes.Black, 1);
 		/// <summary>
-		/// Config.ini is read from the executable's folder when the form is constructed, before the
+		/// config.ini is read from the executable's folder when the form is constructed, before the
 		/// constructor body runs.
 		/// </summary>
-		IniStructure IniFile = IniStructure.ReadIni(Application.StartupPath + @"\Config.ini");
+		IniStructure IniFile = IniStructure.ReadIni(Application.StartupPath + @"\config.ini");
 		/// <summary>
 		/// LockThis and MiMutex serialise access to shared state between the UI and background
 		/// communication; the mutex is created without initial ownership.
