@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Configurador_Valralin;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Configurador_Valralin.Tests
+{
+	/// <summary>
+	/// Todo lo que toca formularios corre en un único hilo de interfaz, como en el programa.
+	/// Mientras espera, cierra los MessageBox que aparezcan y guarda sus textos.
+	/// </summary>
+	public static class Ui
+	{
+		static readonly Thread hilo;
+		static readonly System.Collections.Concurrent.BlockingCollection<Action> cola = new System.Collections.Concurrent.BlockingCollection<Action>();
+		public static readonly List<string> Mensajes = new List<string>();
+
+		static Ui()
+		{
+			hilo = new Thread(() => { foreach (Action a in cola.GetConsumingEnumerable()) a(); });
+			hilo.IsBackground = true;
+			hilo.SetApartmentState(ApartmentState.STA);
+			hilo.Start();
+		}
+
+		public static void Run(Action accion)
+		{
+			Exception error = null;
+			using (ManualResetEventSlim hecho = new ManualResetEventSlim())
+			{
+				cola.Add(() =>
+				{
+					System.Windows.Forms.Timer cierre = new System.Windows.Forms.Timer { Interval = 100 };
+					cierre.Tick += (s, e) => CerrarMensajes();
+					cierre.Start();
+					try { accion(); } catch (Exception ex) { error = ex; }
+					finally { cierre.Dispose(); hecho.Set(); }
+				});
+				hecho.Wait();
+			}
+			if (error != null) throw new Exception(error.Message, error);
+		}
+
+		// Cierra los cuadros de mensaje y diálogos modales abiertos, guardando su texto
+		public static void CerrarMensajes()
+		{
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+				if (f.Modal && f.GetType().Name == "MessageBoxForm")
+				{
+					lock (Mensajes) Mensajes.Add(f.Text + "|" + string.Join("|", TextosDe(f)));
+					f.Close();
+				}
+		}
+
+		static IEnumerable<string> TextosDe(Control c)
+		{
+			foreach (FieldInfo fi in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				if (fi.FieldType == typeof(string) && fi.GetValue(c) != null)
+					yield return (string)fi.GetValue(c);
+		}
+
+		// Procesa los mensajes de la interfaz hasta que se cumpla la condición o pase el tiempo
+		public static bool Esperar(Func<bool> condicion, int ms = 10000)
+		{
+			Stopwatch sw = Stopwatch.StartNew();
+			while (!condicion())
+			{
+				if (sw.ElapsedMilliseconds > ms) return false;
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			return true;
+		}
+
+		public static void Pausa(int ms) { Esperar(() => false, ms); }
+	}
+
+	/// <summary>
+	/// La placa simulada (stubs/PlacaSim) en un proceso aparte, con las líneas que imprime.
+	/// </summary>
+	public class Placa : IDisposable
+	{
+		public readonly int Puerto;
+		readonly Process proceso;
+		readonly List<string> lineas = new List<string>();
+
+		public Placa(string ini = "")
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			Puerto = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			string fichero = Path.GetTempFileName();
+			File.WriteAllText(fichero, ini);
+			string dir = Path.GetDirectoryName(typeof(Placa).Assembly.Location);
+			proceso = new Process();
+			proceso.StartInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "PlacaSim.exe") + "\" " + Puerto + " \"" + fichero + "\"");
+			proceso.StartInfo.UseShellExecute = false;
+			proceso.StartInfo.RedirectStandardOutput = true;
+			proceso.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lineas) lineas.Add(e.Data); };
+			proceso.Start();
+			proceso.BeginOutputReadLine();
+			Environment.SetEnvironmentVariable("PCAN_STUB", "127.0.0.1:" + Puerto);
+			// Espera a que escuche
+			for (int i = 0; i < 100; i++)
+			{
+				try { using (TcpClient c = new TcpClient()) { c.Connect(IPAddress.Loopback, Puerto); } break; }
+				catch (SocketException) { Thread.Sleep(100); }
+			}
+			Thread.Sleep(200);
+		}
+
+		public List<string> Lineas { get { lock (lineas) return new List<string>(lineas); } }
+
+		public void Limpiar() { lock (lineas) lineas.Clear(); }
+
+		public void Dispose()
+		{
+			try { proceso.Kill(); } catch (Exception) { }
+			proceso.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// Acceso a los miembros privados del formulario, tal como los usan sus manejadores.
+	/// </summary>
+	public static class Priv
+	{
+		const BindingFlags Todos = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public static T Campo<T>(object o, string nombre)
+		{
+			return (T)o.GetType().GetField(nombre, Todos).GetValue(o);
+		}
+
+		public static void Poner(object o, string nombre, object valor)
+		{
+			o.GetType().GetField(nombre, Todos).SetValue(o, valor);
+		}
+
+		public static object Llamar(object o, string metodo, params object[] args)
+		{
+			return o.GetType().GetMethod(metodo, Todos).Invoke(o, args);
+		}
+
+		public static void Pulsar(object o, string manejador)
+		{
+			Llamar(o, manejador, o, EventArgs.Empty);
+		}
+	}
+}
