@@ -272,7 +272,7 @@ namespace Configurador_Valralin
         private void PPal_Shown(object sender, EventArgs e)
         {
             this.tabControl1.SelectedTab = this.tb_Opciones;
-            this.FEsp.BringToFront();
+            this.FEsp?.BringToFront();
         }
 
         /// <summary>

@@ -322,6 +322,8 @@ namespace Configurador_Valralin
 			// These Graphics objects are created once against the panels' current handles and kept
 			// for the form's lifetime; anything drawn through them is not repainted by Paint and
 			// is lost when the panel is invalidated.
+			// Mono: la pestaña ha de tener ventana dentro del formulario antes de pedirle gráficos
+			IntPtr hPagina = tabControl1.Handle; hPagina = tb_Rangos.Handle;
 			dc1 = panel1.CreateGraphics();
 			dc2 = panel2.CreateGraphics();
 			dc3 = panel3.CreateGraphics();

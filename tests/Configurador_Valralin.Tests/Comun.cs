@@ -24,9 +24,16 @@ namespace Configurador_Valralin.Tests
 		static readonly Thread hilo;
 		static readonly System.Collections.Concurrent.BlockingCollection<Action> cola = new System.Collections.Concurrent.BlockingCollection<Action>();
 		public static readonly List<string> Mensajes = new List<string>();
+		// Carpeta de salida de las pruebas, donde están el programa, sus datos y la placa simulada
+		public static readonly string Carpeta = Path.GetDirectoryName(new Uri(typeof(Ui).Assembly.CodeBase).LocalPath);
 
 		static Ui()
 		{
+			// El programa busca sus datos en Application.StartupPath, que en las pruebas es la
+			// carpeta del proceso que las ejecuta: se copian allí los que van junto al programa.
+			string dir = Ui.Carpeta;
+			foreach (string fichero in new[] { "config.ini", "defecto.ini", "ValralinTextos.mdb" })
+				File.Copy(Path.Combine(dir, fichero), Path.Combine(Application.StartupPath, fichero), true);
 			hilo = new Thread(() => { foreach (Action a in cola.GetConsumingEnumerable()) a(); });
 			hilo.IsBackground = true;
 			hilo.SetApartmentState(ApartmentState.STA);
@@ -102,7 +109,7 @@ namespace Configurador_Valralin.Tests
 			l.Stop();
 			string fichero = Path.GetTempFileName();
 			File.WriteAllText(fichero, ini);
-			string dir = Path.GetDirectoryName(typeof(Placa).Assembly.Location);
+			string dir = Ui.Carpeta;
 			proceso = new Process();
 			proceso.StartInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "PlacaSim.exe") + "\" " + Puerto + " \"" + fichero + "\"");
 			proceso.StartInfo.UseShellExecute = false;
@@ -156,6 +163,35 @@ namespace Configurador_Valralin.Tests
 		public static void Pulsar(object o, string manejador)
 		{
 			Llamar(o, manejador, o, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// Arranca el formulario principal como lo hace Main y espera a la identificación.
+	/// </summary>
+	public static class Programa
+	{
+		public static PPal Abrir(params string[] args)
+		{
+			PPal f = new PPal(args);
+			f.Show();
+			Ui.Esperar(() => f.IsDisposed || (f.ListGrupo.Count > 0 && f.ListConmutacion.Count > 0), 5000);
+			return f;
+		}
+
+		public static void Cerrar(PPal f)
+		{
+			if (!f.IsDisposed) f.Close();
+			Ui.Pausa(200);
+		}
+
+		// Da el nivel de acceso con el password de la placa, como el botón Entrar
+		public static void Entrar(PPal f, string clave)
+		{
+			Priv.Campo<TextBox>(f, "tb_pass").Text = clave;
+			Priv.Pulsar(f, "btn_pass_Click");
+			Ui.Esperar(() => !f.passRec && f.NivelPass > 0, 3000);
+			Ui.Pausa(300);
 		}
 	}
 }
