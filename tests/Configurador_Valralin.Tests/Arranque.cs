@@ -37,8 +37,25 @@ namespace Configurador_Valralin.Tests
 				{
 					PPal f = Programa.Abrir("TCP", "127.0.0.1", placa.Puerto.ToString());
 					Assert.Equal(3, f.TipoConexion);
-					Assert.Equal(1, f.ListGrupo.Count);
+					Assert.Single(f.ListGrupo);
 					Programa.Cerrar(f);
+				});
+		}
+
+		[Fact]
+		public void AlCerrarDetieneElEnlaceYBuscaElGestor()
+		{
+			using (Placa placa = new Placa(Modulos))
+				Ui.Run(() =>
+				{
+					Ui.Mensajes.Clear();
+					PPal f = Programa.Abrir("7");
+					Assert.Contains(" #7", f.Text);
+					Programa.Cerrar(f);
+					Ui.Esperar(() => placa.Lineas.Contains("Cliente desconectado"), 3000);
+					Assert.Contains("Cliente desconectado", placa.Lineas);
+					// Sin el registro del programa gestor se avisa con Textos[104]
+					Assert.Contains(Ui.Mensajes, m => m.Contains(f.Textos[104]));
 				});
 		}
 
