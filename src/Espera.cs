@@ -27,7 +27,8 @@ namespace Configurador_Valralin
 			this.Controls.Add(lb_Espere);
 
 			tmr_Cierre.Interval = (TipoConexion == 2 || TipoConexion == 3) ? 8000 : 3000;
-			tmr_Cierre.Tick += delegate { tmr_Cierre.Enabled = false; Close(); };
+			// Un mensaje modal abierto impide cerrarla: se vuelve a intentar en el siguiente tic
+			tmr_Cierre.Tick += delegate { Close(); tmr_Cierre.Enabled = !IsDisposed; };
 			tmr_Cierre.Enabled = true;
 		}
 	}
