@@ -23,7 +23,7 @@ namespace Configurador_Valralin
 	public class DataDef : Form
 	{
 		public bool modificado = false;
-		public DatosRef datref;
+		public DatosRef datref { get; private set; }
 
 		private Label lb_Fases = new Label();
 		private Label lb_Tension = new Label();
@@ -84,9 +84,7 @@ namespace Configurador_Valralin
 
 		private void btn_Aceptar_Click(object sender, EventArgs e)
 		{
-			datref.Fases = cb_Fases.SelectedIndex;
-			datref.Tension = nm_Tension.Value;
-			datref.Frec = nm_Frec.Value;
+			datref = new DatosRef { Fases = cb_Fases.SelectedIndex, Tension = nm_Tension.Value, Frec = nm_Frec.Value };
 			modificado = true;
 			DialogResult = DialogResult.OK;
 		}

@@ -37,9 +37,9 @@ namespace Configurador_Valralin
                     IniStructure iniStructure = new IniStructure();
                     // The chosen folder is remembered in config.ini before the device file is
                     // written. The stored path is everything up to and including the last
-                    // backslash. For example, "C:\cfg\123.ini" stores "C:\cfg\". This is saved
+                    // separator (\ or /). For example, "C:\cfg\123.ini" stores "C:\cfg\". This is saved
                     // even if writing the device file later fails.
-                    structure.ModifyValue("Dirs", "Config", this.saveFileDialog1.FileName.Substring(0, this.saveFileDialog1.FileName.LastIndexOf(@"\") + 1));
+                    structure.ModifyValue("Dirs", "Config", this.saveFileDialog1.FileName.Substring(0, this.saveFileDialog1.FileName.LastIndexOfAny(@"\/".ToCharArray()) + 1));
                     IniStructure.WriteIni(structure, Application.StartupPath + "\\config.ini");
                     // Each category is added before its values are added to it.
                     iniStructure.AddCategory("Tiempos");
@@ -1567,7 +1567,7 @@ namespace Configurador_Valralin
                         }
                         // Pressure points follow the same rules as temperature points, using pres
                         // and respres fields under gb_Presion.
-                        if (this.NPuntosPres > 0)
+                        if ((this.NPuntosPres = Convert.ToByte(this.cb_NPuntosP.SelectedItem)) > 0)
                         {
                             if (((Convert.ToByte(this.cb_NPuntosP.Tag) > 0) && this.cb_NPuntosP.Enabled) && (this.cb_NPuntosP.BackColor != Color.Black))
                             {

@@ -30,11 +30,11 @@ namespace Configurador_Valralin
             {
                 if ((readFile = openFileDialog1.FileName) != null)
                 {
-                    // Stores the folder with its trailing backslash. For example "C:\cfg\A12.ini"
+                    // Stores the folder with its trailing separator (\ or /). For example "C:\cfg\A12.ini"
                     // stores "C:\cfg\".
-                    iniData.ModifyValue("Dirs", "Cargar", openFileDialog1.FileName.Substring(0, openFileDialog1.FileName.LastIndexOf("\\") + 1));
+                    iniData.ModifyValue("Dirs", "Cargar", openFileDialog1.FileName.Substring(0, openFileDialog1.FileName.LastIndexOfAny("\\/".ToCharArray()) + 1));
                     IniStructure.WriteIni(iniData, Application.StartupPath + "\\config.ini");
-                    string[] filename = openFileDialog1.FileName.Split('\\');
+                    string[] filename = openFileDialog1.FileName.Split('\\', '/');
                     // The serial field takes the file name up to its first dot. For example
                     // "A12.v2.ini" gives "A12", not "A12.v2".
                     tb_nserie.Text = filename[filename.Length - 1].Remove(filename[filename.Length - 1].IndexOf('.'));
@@ -828,12 +828,12 @@ namespace Configurador_Valralin
                             nomProg[4] = iniFile.GetValue("Programables", "5");
                         }
 
-                        // mod_nomProg marks which names were changed. Column 1 is set as well only
-                        // when ListConmutacion has entries, and entries 3 and 4 only when their
-                        // names were present in the file.
-                        mod_nomProg[0, 0] = true;
-                        mod_nomProg[1, 0] = true;
-                        mod_nomProg[2, 0] = true;
+                        // mod_nomProg marks which names were changed, each only when its name was
+                        // present in the file. Column 1 is set as well only when ListConmutacion
+                        // has entries.
+                        if (nomProg[0] != null) mod_nomProg[0, 0] = true;
+                        if (nomProg[1] != null) mod_nomProg[1, 0] = true;
+                        if (nomProg[2] != null) mod_nomProg[2, 0] = true;
                         if (hay_nparam2z){
                             if (nomProg[3] != null) mod_nomProg[3, 0] = true;
                             if (nomProg[4] != null) mod_nomProg[4, 0] = true;
