@@ -23,7 +23,7 @@ namespace Configurador_Valralin
         {
             int id = 0;
             byte[] mensaje_can = new byte[8];
-            id = 0x03000209;
+            id = (hay_Reloj == 2) ? 0x03000409 : 0x03000209;	// Reloj SEE
             mensaje_can[0] = 0x01;	// Orden
 
             // Only the first byte, the order, is sent (length 1). The other seven bytes of the
@@ -39,7 +39,7 @@ namespace Configurador_Valralin
             {
                 int id = 0;
                 byte[] mensaje_can = new byte[8];
-                id = 0x03000209;
+                id = (hay_Reloj == 2) ? 0x03000409 : 0x03000209;	// Reloj SEE
                 mensaje_can[0] = 0x01;	// Orden
 
                 cc.L_Hilo_CAN.Enviar_Mensaje_CAN(id, mensaje_can, 1);
@@ -50,9 +50,9 @@ namespace Configurador_Valralin
         {
             int id = 0;
             byte[] mensaje_can = new byte[8];
-            // The write uses ID 0x05000209 and the read uses 0x03000209. The write sends all 8
-            // bytes, and byte 7 is always zero.
-            id = 0x05000209;
+            // The write uses ID 0x05000209 and the read uses 0x03000209 (0x…409 for the Reloj
+            // SEE, hay_Reloj 2). The write sends all 8 bytes, and byte 7 is always zero.
+            id = (hay_Reloj == 2) ? 0x05000409 : 0x05000209;
             mensaje_can[0] = 0x01;	// Orden
             // DayOfWeek is shifted by one, so Sunday (0) is sent as 1 and Saturday (6) as 7. The
             // cast back to DayOfWeek has no effect on the byte value.

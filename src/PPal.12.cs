@@ -217,6 +217,7 @@ namespace Configurador_Valralin {
                 // refreshing its own panel.
                 if (rec.dia == 0) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             // Refresh repaints the day panel at once so the removed slots disappear without
@@ -230,6 +231,7 @@ namespace Configurador_Valralin {
                 Rectangul rec = (Rectangul) lista[i];
                 if (rec.dia == 1) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             this.panel2.Refresh();
@@ -241,6 +243,7 @@ namespace Configurador_Valralin {
                 Rectangul rec = (Rectangul) lista[i];
                 if (rec.dia == 2) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             this.panel3.Refresh();
@@ -252,6 +255,7 @@ namespace Configurador_Valralin {
                 Rectangul rec = (Rectangul) lista[i];
                 if (rec.dia == 3) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             this.panel4.Refresh();
@@ -263,6 +267,7 @@ namespace Configurador_Valralin {
                 Rectangul rec = (Rectangul) lista[i];
                 if (rec.dia == 4) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             this.panel5.Refresh();
@@ -274,6 +279,7 @@ namespace Configurador_Valralin {
                 Rectangul rec = (Rectangul) lista[i];
                 if (rec.dia == 5) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             this.panel6.Refresh();
@@ -285,6 +291,7 @@ namespace Configurador_Valralin {
                 Rectangul rec = (Rectangul) lista[i];
                 if (rec.dia == 6) {
                     rectanguls.Remove(rec);
+                    indices[rec.dia, rec.index] = false;
                 }
             }
             this.panel7.Refresh();

@@ -44,6 +44,7 @@ namespace Configurador_Valralin
                 tmr_Actualiza.Enabled = false;
                 MessageBox.Show("Connection closed remotely" + "\n", Textos[23], MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Close();
+                return;
             }
 
             if (passRec)
@@ -125,14 +126,14 @@ namespace Configurador_Valralin
                 this.AgregarLog(Textos[65] + "\n", Color.Black);
             }
 
-            // After refrescar is set, the repaint happens on the tenth tick, and the counter
-            // restarts at 0.
+            // After refrescar is set, the schedule tab and its day strips are repainted on the
+            // tenth tick, and the counter restarts at 0.
             if (refrescar)
             {
                 contrefrescar++;
                 if (contrefrescar == 10)
                 {
-                    this.Refresh();
+                    tb_Rangos.Refresh();
                     refrescar = false;
                     contrefrescar = 0;
                 }

@@ -198,7 +198,7 @@ namespace Configurador_Valralin
           }
         }
 			}
-      if (!borrar)
+      if (!borrar && rr.bru > 0)
       {
       // Only ranges that passed the overlap check are stored.
       rectanguls.Add(rr);
@@ -210,7 +210,7 @@ namespace Configurador_Valralin
         indices[Convert.ToByte(((Button)sender).Tag), index] = false;
       }
       // Repaints every day strip, not just the one that changed.
-      this.Refresh();
+      tb_Rangos.Refresh();
       }
       else
       {

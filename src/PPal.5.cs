@@ -176,19 +176,17 @@ namespace Configurador_Valralin
 
         private void btn_EscribirRangos_Click(object sender, System.EventArgs e)
         {
-            // Only ranges with dia 0 are sent from this handler. Ranges for other days stay in the
-            // list but produce no frame.
+            // Every range of the seven days is sent, one frame each.
             int ID = 0x5000209;
             if (hay_Reloj == 2)//Reloj SEE
                 ID = 0x5000409;
             byte[] Datos = new byte[8];
-            // Bit mask of the slots written, one bit per range index minus one. It is used
-            // afterwards to blank every slot that got no range.
-            byte dias_escritos = 0x00;
+            // Bit mask of the slots written, one bit per day and range index (dia·5 + index − 1).
+            // It is used afterwards to blank every slot that got no range.
+            long dias_escritos = 0x00;
             for (int i = 0; i < rectanguls.Count; i++)
             {
                 Rectangul r = (Rectangul)rectanguls[i];
-                if (r.dia == 0)
                 {
                     // Slot code is (dia + 1)·10 + index − 1. With dia 0 and index 3 this gives 10
                     // + 2 = 12.
@@ -198,9 +196,7 @@ namespace Configurador_Valralin
                     Datos[3] = (byte)(r.hasta.Hour);
                     Datos[4] = (byte)(r.hasta.Minute);
                     Datos[5] = (byte)(r.bru);
-                    // An index above 8 would shift past the byte and mark nothing. An index of 0
-                    // gives a negative shift count.
-                    dias_escritos |= (byte)(1 << (r.index - 1));
+                    dias_escritos |= 1L << (r.dia * 5 + r.index - 1);
                     // Datos is reused across frames, but bytes 0–5 are all rewritten before each
                     // send, and only 6 bytes go out.
                     cc.L_Hilo_CAN.Enviar_Mensaje_CAN(ID, Datos, 6);
@@ -210,13 +206,13 @@ namespace Configurador_Valralin
                     progressBar1.Value += (120 / rectanguls.Count);
                 }
             }
-            // Slots 0–4 that received no range get an all-zero frame (code 10 + i), so stale
-            // ranges on the controller are overwritten.
-            for (int i = 0; i < 5; i++)
+            // Slots that received no range get an all-zero frame (code (dia + 1)·10 + index − 1),
+            // so stale ranges on the controller are overwritten.
+            for (int i = 0; i < 35; i++)
             {
-                if ((dias_escritos & (1 << i)) == 0)
+                if ((dias_escritos & (1L << i)) == 0)
                 {
-                    Datos[0] = (byte)(((1) * 10) + i);
+                    Datos[0] = (byte)((i / 5 + 1) * 10 + i % 5);
                     Datos[1] = (byte)(0);
                     Datos[2] = (byte)(0);
                     Datos[3] = (byte)(0);

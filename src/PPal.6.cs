@@ -36,16 +36,16 @@ namespace Configurador_Valralin
         private void btn_EscrTeleseñal_Click(object sender, EventArgs e)
         {
             int mensaje = 0x00000005 << 24 | 0x05 << 8;
-            byte[] dato = new byte[8];
 
-            // Only row 0, column 2 is sent, as two data bytes.
-            dato[0] = (byte)leeValor(TeleSeñal[0, 2], 1, 0);
-            dato[1] = (byte)leeValor(TeleSeñal[0, 2], 1, 1);
-
-            // Setting the low byte makes the final identifier 0x05000512.
-            mensaje |= 0x12;
-
-            cc.L_Hilo_CAN.Enviar_Mensaje_CAN(mensaje, dato, 2);
+            // Every word marked in mod_TeleSeñal is sent as its 8 bytes; the low byte of the
+            // identifier is (row + 1) << 4 | word, so row 0, word 2 goes to 0x05000512.
+            for (int fila = 0; fila < 12; fila++)
+                for (int bloque = 0; bloque < 7; bloque++)
+                    if (mod_TeleSeñal[fila, bloque])
+                    {
+                        cc.L_Hilo_CAN.Enviar_Mensaje_CAN(mensaje | (fila + 1) << 4 | bloque, BitConverter.GetBytes(TeleSeñal[fila, bloque]), 8);
+                        mod_TeleSeñal[fila, bloque] = false;
+                    }
         }
     }
 }
