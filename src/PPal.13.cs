@@ -476,9 +476,9 @@ namespace Configurador_Valralin
 
 
 
-            // The curve is drawn only when a sensor is present, at least one point is selected and
+            // The curve is drawn only when a sensor is present, at least two points are selected and
             // point data has been read.
-            if (hay_CSensor == true && cb_NPuntos.Text != "0" && PLeidosTemp > 0)
+            if (hay_CSensor == true && cb_NPuntos.Text != "0" && cb_NPuntos.Text != "1" && PLeidosTemp > 0)
             {
                 
                 Point[] vPuntos = new Point[Convert.ToByte(cb_NPuntos.Text)];
@@ -586,8 +586,6 @@ namespace Configurador_Valralin
                     e.Graphics.FillEllipse(Brushes.Blue, r1);
                 }
 
-                // DrawLines needs at least two points, so a curve with a single point reaches this
-                // call with one element.
                 e.Graphics.DrawLines(new Pen(Brushes.Blue, 1), vPuntosG);
             }
         }
@@ -633,6 +631,7 @@ namespace Configurador_Valralin
             }
             else
             {
+                if (NPuntosTemp < 8) dat_CSensor[NPuntosTemp * 2] = 0xFFFF;     // Fin de la curva tras el último punto
                 foreach (Control c in gb_Temperatura.Controls)
                 {
                     r1 = c;
@@ -844,7 +843,7 @@ namespace Configurador_Valralin
 
 
 
-            if (hay_CSensor == true && cb_NPuntosP.Text != "0" && PLeidosPres > 0)
+            if (hay_CSensor == true && cb_NPuntosP.Text != "0" && cb_NPuntosP.Text != "1" && PLeidosPres > 0)
             {
 
                 Point[] vPuntos = new Point[Convert.ToByte(cb_NPuntosP.Text)];

@@ -1359,7 +1359,7 @@ namespace Configurador_Valralin
                                     }
                                     else
                                     {
-                                        textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 4) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
+                                        textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 11) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
                                     }
                                 }
                                 else
@@ -1370,7 +1370,7 @@ namespace Configurador_Valralin
                                     }
                                     else
                                     {
-                                        textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 11) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
+                                        textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 5) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
                                     }
                                 }
                             }
@@ -1414,18 +1414,18 @@ namespace Configurador_Valralin
                                         }
                                         else
                                         {
-                                            textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 4) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
+                                            textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 11) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
                                         }
                                     }
                                     else
                                     {
                                         if (dat_EntSal[indMedida - 1] - 5 <= ((ComboBox)ctrES).Items.Count - 1)
                                         {
-                                            ((ComboBox)ctrES).SelectedIndex = dat_EntSal[indMedida - 1] - 11;
+                                            ((ComboBox)ctrES).SelectedIndex = dat_EntSal[indMedida - 1] - 5;
                                         }
                                         else
                                         {
-                                            textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 11) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
+                                            textoErr += Textos[69] + (dat_EntSal[indMedida - 1] - 5) + Textos[1] + indMedida + Textos[78] + (((ComboBox)ctrES).Items.Count - 1) + Textos[67] + "\n\n";
                                         }
                                     }
                                 }
@@ -2650,7 +2650,7 @@ namespace Configurador_Valralin
                             }
                             else if (cont_X == 5 || cont_X == 6)
                             {
-                                ((MaskedTextBox)ctrCont).Text = (dat_Contadores[cont_X - 1] / 1000).ToString();
+                                ((MaskedTextBox)ctrCont).Text = (dat_Contadores[cont_X - 1] / (VerMedG < 0x106 ? 1000 : 1)).ToString();
                             }
                             else
                             {
@@ -3613,15 +3613,15 @@ namespace Configurador_Valralin
                                         }
                                         else
                                         {
-                                            // Counters 10 to 12 send the hour box rather than the
-                                            // masked field. Only two bytes are sent, so values
-                                            // above 65535 lose their high part.
+                                            // Counters 10 to 12 send the hour box in minutes, as the
+                                            // read shows them, rather than the masked field. Only two
+                                            // bytes are sent, so values above 65535 lose their high part.
                                             if (posel > 9 && posel < 13)  // EN EL CASO ESPECIAL DE CONTADOR 10,11,12
                                             {
                                                 switch (posel)
                                                 {
                                                     case 10:
-                                                        Int32 valc1 = Convert.ToInt32(contador10p.Text);
+                                                        Int32 valc1 = Convert.ToInt32(contador10p.Text) * 60;
                                                         CANmsg[1] = (byte)(valc1 & 0xFF);
                                                         CANmsg[2] = (byte)((valc1 >> 8) & 0xFF);
                                                         if (ListConmutacion.Count > 0)
@@ -3642,7 +3642,7 @@ namespace Configurador_Valralin
                                                         break;
 
                                                     case 11:
-                                                        Int32 valc2 = Convert.ToInt32(contador11p.Text);
+                                                        Int32 valc2 = Convert.ToInt32(contador11p.Text) * 60;
                                                         CANmsg[1] = (byte)(valc2 & 0xFF);
                                                         CANmsg[2] = (byte)((valc2 >> 8) & 0xFF);
                                                         if (ListConmutacion.Count > 0)
@@ -3663,7 +3663,7 @@ namespace Configurador_Valralin
                                                         break;
 
                                                     case 12:
-                                                        Int32 valc3 = Convert.ToInt32(contador12p.Text);
+                                                        Int32 valc3 = Convert.ToInt32(contador12p.Text) * 60;
                                                         CANmsg[1] = (byte)(valc3 & 0xFF);
                                                         CANmsg[2] = (byte)((valc3 >> 8) & 0xFF);
                                                         // Counter 12 adds its mode index as a fourth byte,
