@@ -51,7 +51,13 @@ namespace Configurador_Valralin.Tests
 					cierre.Tick += (s, e) => CerrarMensajes();
 					cierre.Start();
 					try { accion(); } catch (Exception ex) { error = ex; }
-					finally { cierre.Dispose(); hecho.Set(); }
+					finally
+					{
+						// Lo que una prueba fallida deje abierto no pasa a la siguiente
+						foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close();
+						cierre.Dispose();
+						hecho.Set();
+					}
 				});
 				hecho.Wait();
 			}
