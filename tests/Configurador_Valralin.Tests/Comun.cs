@@ -96,6 +96,21 @@ namespace Configurador_Valralin.Tests
 		}
 
 		public static void Pausa(int ms) { Esperar(() => false, ms); }
+
+		// Cuando se abra el formulario que cumple la condición (un diálogo modal), le aplica la acción
+		public static System.Windows.Forms.Timer AlAbrirse(Func<Form, bool> cual, Action<Form> accion)
+		{
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
+			t.Tick += (s, e) =>
+			{
+				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(cual);
+				if (d == null) return;
+				t.Dispose();
+				accion(d);
+			};
+			t.Start();
+			return t;
+		}
 	}
 
 	/// <summary>

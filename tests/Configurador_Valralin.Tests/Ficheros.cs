@@ -132,18 +132,9 @@ namespace Configurador_Valralin.Tests
 				});
 		}
 
-		// Cierra el diálogo modal del tipo dado en cuanto se abre
 		static void AlAbrirse(string tipo, Action<Form> accion)
 		{
-			Timer t = new Timer { Interval = 100 };
-			t.Tick += (s, e) =>
-			{
-				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && x.GetType().Name == tipo);
-				if (d == null) return;
-				t.Dispose();
-				accion(d);
-			};
-			t.Start();
+			Ui.AlAbrirse(x => x.Modal && x.GetType().Name == tipo, accion);
 		}
 
 		// En el diálogo de ficheros de Mono: escribe la ruta (a partir del nombre propuesto) y acepta

@@ -11,12 +11,8 @@ namespace Configurador_Valralin.Tests
 		// Abre el diálogo de un rango con la acción dada, lo rellena y pulsa su botón
 		static void Dialogo(Action abrir, int hD, int mD, int hH, int mH, string modo = "rb_Auto", string boton = "btn_Aceptar")
 		{
-			Timer t = new Timer { Interval = 50 };
-			t.Tick += (s, e) =>
+			Timer t = Ui.AlAbrirse(x => x is FRangos, d =>
 			{
-				FRangos d = Application.OpenForms.OfType<FRangos>().FirstOrDefault();
-				if (d == null) return;
-				t.Stop();
 				Priv.Campo<NumericUpDown>(d, "nm_HD").Value = hD;
 				Priv.Campo<NumericUpDown>(d, "nm_MD").Value = mD;
 				Priv.Campo<NumericUpDown>(d, "nm_HH").Value = hH;
@@ -24,8 +20,7 @@ namespace Configurador_Valralin.Tests
 				Priv.Campo<RadioButton>(d, modo).Checked = true;
 				// Fuera del Tick, para que el aviso del diálogo no quede dentro del temporizador
 				d.BeginInvoke((Action)Priv.Campo<Button>(d, boton).PerformClick);
-			};
-			t.Start();
+			});
 			Ui.Mensajes.Clear();
 			abrir();
 			t.Dispose();

@@ -68,16 +68,11 @@ namespace Configurador_Valralin.Tests
 		static string Dialogo(string tipo, string control, Action abrir)
 		{
 			string leido = null;
-			Timer t = new Timer { Interval = 100 };
-			t.Tick += (s, e) =>
+			Timer t = Ui.AlAbrirse(x => x.GetType().Name == tipo, d =>
 			{
-				Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == tipo);
-				if (d == null) return;
-				t.Stop();
 				leido = d.Text + "|" + d.Controls.Find(control, true)[0].Text;
 				d.DialogResult = DialogResult.Cancel;
-			};
-			t.Start();
+			});
 			abrir();
 			t.Dispose();
 			return leido;

@@ -267,17 +267,11 @@ namespace Configurador_Valralin.Tests
 		// Acepta el InputBox del título dado con el texto dado cuando se abra
 		static void Contestar(string titulo, string texto)
 		{
-			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
-			t.Tick += (s, e) =>
+			Ui.AlAbrirse(d => d.Modal && d.Text == titulo, d =>
 			{
-				foreach (Form d in Application.OpenForms.Cast<Form>().Where(d => d.Modal && d.Text == titulo).ToList())
-				{
-					t.Dispose();
-					d.Controls.OfType<TextBox>().First().Text = texto;
-					d.DialogResult = DialogResult.OK;
-				}
-			};
-			t.Start();
+				d.Controls.OfType<TextBox>().First().Text = texto;
+				d.DialogResult = DialogResult.OK;
+			});
 		}
 	}
 
