@@ -10,15 +10,6 @@ namespace Configurador_Valralin.Tests
 	{
 		const string Claves = "[Placa]\nClave1=1111\nClave2=2222\nClave3=3333\nClave4=4444\nClave5=5555\n";
 
-		// Escribe el password y pulsa Entrar; espera la respuesta de la placa
-		static void Probar(PPal f, string clave)
-		{
-			Ui.Mensajes.Clear();
-			Priv.Campo<TextBox>(f, "tb_pass").Text = clave;
-			Priv.Pulsar(f, "btn_pass_Click");
-			Ui.Esperar(() => f.IsDisposed || Ui.Mensajes.Count > 0, 3000);
-		}
-
 		[Fact]
 		public void ElPasswordDaSuNivelYDesbloqueaLasCajas()
 		{
@@ -27,17 +18,17 @@ namespace Configurador_Valralin.Tests
 				{
 					PPal f = Programa.Abrir();
 					Assert.False(Priv.Campo<Control>(f, "tiempos1").Enabled);
-					Probar(f, "1111");
+					Programa.Entrar(f, "1111");
 					Assert.Contains(placa.Lineas, l => l.StartsWith("<- 010002B0 [01 01 01 01]"));
 					Assert.Equal(1, f.NivelPass);
 					Assert.Contains(Ui.Mensajes, m => m.StartsWith(f.Textos[25] + "|") && m.Contains(f.Textos[24]));
 					Assert.True(Priv.Campo<Control>(f, "tiempos1").Enabled);
 					Assert.False(Priv.Campo<Control>(f, "button14").Visible);
 					// Los administradores ven además lo oculto; el 5 con su propio título
-					Probar(f, "4444");
+					Programa.Entrar(f, "4444");
 					Assert.Contains(Ui.Mensajes, m => m.StartsWith(f.Textos[31] + "|") && m.Contains(f.Textos[30]));
 					Assert.True(Priv.Campo<Control>(f, "button14").Visible);
-					Probar(f, "5555");
+					Programa.Entrar(f, "5555");
 					Assert.Contains(Ui.Mensajes, m => m.StartsWith(f.Textos[32] + "|") && m.Contains(f.Textos[30]));
 					Programa.Cerrar(f);
 				});
@@ -51,14 +42,14 @@ namespace Configurador_Valralin.Tests
 				{
 					PPal f = Programa.Abrir();
 					// Menos de 4 cifras: el mensaje del código y no sale ninguna trama
-					Probar(f, "12");
+					Programa.Entrar(f, "12");
 					Assert.Contains(Ui.Mensajes, m => m.Contains(f.Textos[22]));
 					Assert.DoesNotContain(placa.Lineas, l => l.Contains("010002B0"));
-					Probar(f, "9999");
+					Programa.Entrar(f, "9999");
 					Assert.Contains(Ui.Mensajes, m => m.Contains(f.Textos[33]));
 					Assert.Equal("", Priv.Campo<TextBox>(f, "tb_pass").Text);
-					Probar(f, "9998");
-					Probar(f, "9997");
+					Programa.Entrar(f, "9998");
+					Programa.Entrar(f, "9997");
 					Ui.Esperar(() => f.IsDisposed, 3000);
 					Assert.Contains(placa.Lineas, l => l.StartsWith("-> 110002B0 [FF]"));
 					Assert.Contains(Ui.Mensajes, m => m.Contains("Connection closed remotely"));
@@ -83,7 +74,7 @@ namespace Configurador_Valralin.Tests
 						Priv.Campo<TextBox>(f, "tb_" + cajas[nivel - 1] + "2").Text = codigo;
 						Priv.Pulsar(f, "btn_" + cajas[nivel - 1] + "_Click");
 						Assert.Contains(Ui.Mensajes, m => m.Contains(f.Textos[avisos[nivel - 1]] + codigo));
-						Probar(f, codigo);
+						Programa.Entrar(f, codigo);
 						Assert.Equal(nivel, f.NivelPass);
 					}
 					Assert.Contains("<- 05000208 [02 07 00 02 09]   cambio de la clave del nivel 2", placa.Lineas);
@@ -107,7 +98,7 @@ namespace Configurador_Valralin.Tests
 				Ui.Run(() =>
 				{
 					PPal f = Programa.Abrir();
-					Probar(f, "4444");
+					Programa.Entrar(f, "4444");
 					Assert.True(Priv.Campo<Control>(f, "button14").Visible);
 					f.ListGrupo.Add(7);
 					f.hay_TeleSeñal = false;

@@ -206,13 +206,13 @@ namespace Configurador_Valralin.Tests
 			Ui.Pausa(200);
 		}
 
-		// Da el nivel de acceso con el password de la placa, como el botón Entrar
+		// Escribe el password y pulsa Entrar; espera la respuesta de la placa (su mensaje o el cierre)
 		public static void Entrar(PPal f, string clave)
 		{
+			Ui.Mensajes.Clear();
 			Priv.Campo<TextBox>(f, "tb_pass").Text = clave;
 			Priv.Pulsar(f, "btn_pass_Click");
-			Ui.Esperar(() => !f.passRec && f.NivelPass > 0, 3000);
-			Ui.Pausa(300);
+			Ui.Esperar(() => f.IsDisposed || Ui.Mensajes.Count > 0, 3000);
 		}
 	}
 }
