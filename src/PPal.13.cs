@@ -427,10 +427,28 @@ namespace Configurador_Valralin
         {
             // The prefix "Sincr" is 5 characters long, so the rest of the name is the index into
             // mod_Sincro.
-            byte cod_Sincro = Convert.ToByte(((NumericUpDown)sender).Name.ToString().Substring(5));
+            byte cod_Sincro = Convert.ToByte(((Control)sender).Name.ToString().Substring(5));
             mod_Sincro[cod_Sincro] = true;
         }
 
+        #endregion
+
+        #region Codigo archivo "J1939".cs
+        private void J1939_1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // El índice es el número tras "J1939_" (6 caracteres)
+            byte cod_J1939 = Convert.ToByte(((Control)sender).Name.ToString().Substring(6));
+            mod_J1939[cod_J1939] = true;
+        }
+        #endregion
+
+        #region Codigo archivo "PanelAnunciador".cs
+        private void cb_PnAnunc1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // El número tras "cb_PnAnunc" (10 caracteres) empieza en 1 y mod_PnAnunc en 0
+            byte cod_PnAnunc = Convert.ToByte(((ComboBox)sender).Name.ToString().Substring(10));
+            mod_PnAnunc[cod_PnAnunc - 1] = true;
+        }
         #endregion
 
         #region Codigo archivo "Temperatura".cs
@@ -979,6 +997,60 @@ namespace Configurador_Valralin
                     lb_ValPres.Text = Textos[151] + " --" + " KPa";
                 }
             }
+        }
+
+        private void cb_NPuntosP_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            NPuntosPres = Convert.ToByte(cb_NPuntosP.SelectedItem);
+
+            //Codigo para que solo se vean los componentes de los puntos seleccionados
+            foreach (Control c in gb_Presion.Controls)
+            {
+                for (byte i = 1; i < 9; i++)
+                {
+                    if (c.Name == "pres" + i || c.Name == "respres" + i || c.Name == "lb_PuntoPres" + i)
+                    {
+                        c.Visible = i <= NPuntosPres;
+                        // Los valores de cada punto visible pasan a dat_CSensor
+                        if (c.Visible && c.Name == "pres" + i)
+                            pres1_ValueChanged(c, null);
+                        else if (c.Visible && c.Name == "respres" + i)
+                            respres1_ValueChanged(c, null);
+                    }
+                }
+            }
+            if (NPuntosPres < 8) dat_CSensor[16 + NPuntosPres * 2] = 0xFFFF;     // Fin de la curva tras el último punto
+            escr_CSensor = true;
+            if (hay_CSensor)
+            {
+                pn_GraphPres.Refresh();
+            }
+        }
+
+        private void pres1_ValueChanged(object sender, EventArgs e)
+        {
+            // Las presiones van a los huecos pares desde el 16: el punto 1 al 16, el 2 al 18
+            byte cod = Convert.ToByte(((NumericUpDown)sender).Name.Substring(4, 1));
+            dat_CSensor[16 + (cod - 1) * 2] = Convert.ToUInt16(((NumericUpDown)sender).Value);
+
+            if (hay_CSensor && cb_NPuntosP.Text != "0")
+            {
+                pn_GraphPres.Refresh();
+            }
+            escr_CSensor = true;
+        }
+
+        private void respres1_ValueChanged(object sender, EventArgs e)
+        {
+            // Las resistencias van a los huecos impares desde el 17
+            byte cod = Convert.ToByte(((NumericUpDown)sender).Name.Substring(7, 1));
+            dat_CSensor[17 + (cod - 1) * 2] = Convert.ToUInt16(((NumericUpDown)sender).Value);
+
+            if (hay_CSensor && cb_NPuntosP.Text != "0")
+            {
+                pn_GraphPres.Refresh();
+            }
+            escr_CSensor = true;
         }
         #endregion
     }

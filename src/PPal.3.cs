@@ -2165,8 +2165,7 @@ namespace Configurador_Valralin
                 }
 
                 act_J1939 = false;
-                // Flags 1 to 5 are cleared. Item 6 keeps its flag.
-                for (byte cont_x = 1; cont_x < 6; cont_x++)
+                for (byte cont_x = 1; cont_x < 7; cont_x++)
                 {
                     mod_J1939[cont_x] = false;
                 }
@@ -2233,9 +2232,8 @@ namespace Configurador_Valralin
                 }
 
                 act_PnAnunc = false;
-                // The flags are indexed 0 to 16 by the write path (item minus 1). This loop clears
-                // 1 to 16.
-                for (byte cont_y = 1; cont_y < 17; cont_y++)
+                // The flags are indexed 0 to 16 by the write path (item minus 1).
+                for (byte cont_y = 0; cont_y < 17; cont_y++)
                 {
                     mod_PnAnunc[cont_y] = false;
                 }

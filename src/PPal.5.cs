@@ -351,9 +351,9 @@ namespace Configurador_Valralin
                     else if (System.Convert.ToUInt64((TeleSeñal[tbC_TeleSeñal.SelectedIndex, 4] >> (Indice_TeleSeñal - 1)) & 0x1) == 0x1)
                         TeleSeñal[tbC_TeleSeñal.SelectedIndex, 4] -= System.Convert.ToUInt32(1 << (Indice_TeleSeñal - 1));
                     mod_TeleSeñal[tbC_TeleSeñal.SelectedIndex, 4] = true;
-                    // The general-alarm buttons show checked only when all 28 bits of word 4 and
+                    // The general-alarm buttons show checked only when all 29 bits of word 4 and
                     // all 8 bits of word 5 are set.
-                    for (byte i = 0; i < 28; i++)
+                    for (byte i = 0; i < 29; i++)
                     {
                         if ((TeleSeñal[tbC_TeleSeñal.SelectedIndex, 4] >> i & 1) == 0) Todos = false;
                     }
@@ -379,7 +379,7 @@ namespace Configurador_Valralin
                     mod_TeleSeñal[tbC_TeleSeñal.SelectedIndex, 5] = true;
                     // The same "all set" check as in the cb_AG branch, so both alarm words keep
                     // the three buttons in step.
-                    for (byte i = 0; i < 28; i++)
+                    for (byte i = 0; i < 29; i++)
                     {
                         if ((TeleSeñal[tbC_TeleSeñal.SelectedIndex, 4] >> i & 1) == 0) Todos = false;
                     }

@@ -1994,6 +1994,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas1.Name = "lb_Medidas1";
 			this.lb_Medidas1.Text = "1. Relación transformador de intensidad";
 			this.mTb_Medidas1.Location = new System.Drawing.Point(265, 10);
+			this.mTb_Medidas1.Mask = "######";
 			this.mTb_Medidas1.Name = "mTb_Medidas1";
 			this.mTb_Medidas1.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas1.Tag = "1";
@@ -2003,6 +2004,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas2.Name = "lb_Medidas2";
 			this.lb_Medidas2.Text = "2. Calibración intensidad L1";
 			this.mTb_Medidas2.Location = new System.Drawing.Point(265, 46);
+			this.mTb_Medidas2.Mask = "######";
 			this.mTb_Medidas2.Name = "mTb_Medidas2";
 			this.mTb_Medidas2.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas2.Tag = "1";
@@ -2012,6 +2014,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas3.Name = "lb_Medidas3";
 			this.lb_Medidas3.Text = "3. Calibración intensidad L2";
 			this.mTb_Medidas3.Location = new System.Drawing.Point(265, 82);
+			this.mTb_Medidas3.Mask = "######";
 			this.mTb_Medidas3.Name = "mTb_Medidas3";
 			this.mTb_Medidas3.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas3.Tag = "1";
@@ -2021,6 +2024,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas4.Name = "lb_Medidas4";
 			this.lb_Medidas4.Text = "4. Calibración intensidad L3";
 			this.mTb_Medidas4.Location = new System.Drawing.Point(265, 118);
+			this.mTb_Medidas4.Mask = "######";
 			this.mTb_Medidas4.Name = "mTb_Medidas4";
 			this.mTb_Medidas4.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas4.Tag = "1";
@@ -2030,6 +2034,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas5.Name = "lb_Medidas5";
 			this.lb_Medidas5.Text = "5. Calibración tensión grupo L1";
 			this.mTb_Medidas5.Location = new System.Drawing.Point(265, 154);
+			this.mTb_Medidas5.Mask = "######";
 			this.mTb_Medidas5.Name = "mTb_Medidas5";
 			this.mTb_Medidas5.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas5.Tag = "1";
@@ -2039,6 +2044,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas6.Name = "lb_Medidas6";
 			this.lb_Medidas6.Text = "6. Calibración tensión grupo L2";
 			this.mTb_Medidas6.Location = new System.Drawing.Point(265, 190);
+			this.mTb_Medidas6.Mask = "######";
 			this.mTb_Medidas6.Name = "mTb_Medidas6";
 			this.mTb_Medidas6.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas6.Tag = "1";
@@ -2048,6 +2054,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas7.Name = "lb_Medidas7";
 			this.lb_Medidas7.Text = "7. Calibración tensión grupo L3";
 			this.mTb_Medidas7.Location = new System.Drawing.Point(265, 226);
+			this.mTb_Medidas7.Mask = "######";
 			this.mTb_Medidas7.Name = "mTb_Medidas7";
 			this.mTb_Medidas7.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas7.Tag = "1";
@@ -2057,6 +2064,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas8.Name = "lb_Medidas8";
 			this.lb_Medidas8.Text = "8. Calibración tensión red L1";
 			this.mTb_Medidas8.Location = new System.Drawing.Point(265, 262);
+			this.mTb_Medidas8.Mask = "######";
 			this.mTb_Medidas8.Name = "mTb_Medidas8";
 			this.mTb_Medidas8.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas8.Tag = "1";
@@ -2066,6 +2074,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas9.Name = "lb_Medidas9";
 			this.lb_Medidas9.Text = "9. Calibración tensión red L2";
 			this.mTb_Medidas9.Location = new System.Drawing.Point(265, 298);
+			this.mTb_Medidas9.Mask = "######";
 			this.mTb_Medidas9.Name = "mTb_Medidas9";
 			this.mTb_Medidas9.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas9.Tag = "1";
@@ -2075,6 +2084,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas10.Name = "lb_Medidas10";
 			this.lb_Medidas10.Text = "10. Calibración tensión red L3";
 			this.mTb_Medidas10.Location = new System.Drawing.Point(265, 334);
+			this.mTb_Medidas10.Mask = "######";
 			this.mTb_Medidas10.Name = "mTb_Medidas10";
 			this.mTb_Medidas10.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas10.Tag = "1";
@@ -2084,6 +2094,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas11.Name = "lb_Medidas11";
 			this.lb_Medidas11.Text = "11. Calibración tensión batería";
 			this.mTb_Medidas11.Location = new System.Drawing.Point(605, 10);
+			this.mTb_Medidas11.Mask = "######";
 			this.mTb_Medidas11.Name = "mTb_Medidas11";
 			this.mTb_Medidas11.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas11.Tag = "1";
@@ -2093,6 +2104,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas12.Name = "lb_Medidas12";
 			this.lb_Medidas12.Text = "12. Nivel de combustible vacío";
 			this.mTb_Medidas12.Location = new System.Drawing.Point(605, 46);
+			this.mTb_Medidas12.Mask = "######";
 			this.mTb_Medidas12.Name = "mTb_Medidas12";
 			this.mTb_Medidas12.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas12.Tag = "1";
@@ -2102,6 +2114,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas13.Name = "lb_Medidas13";
 			this.lb_Medidas13.Text = "13. Nivel de combustible lleno";
 			this.mTb_Medidas13.Location = new System.Drawing.Point(605, 82);
+			this.mTb_Medidas13.Mask = "######";
 			this.mTb_Medidas13.Name = "mTb_Medidas13";
 			this.mTb_Medidas13.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas13.Tag = "1";
@@ -2111,6 +2124,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas14.Name = "lb_Medidas14";
 			this.lb_Medidas14.Text = "14. Calibración presión de aceite";
 			this.mTb_Medidas14.Location = new System.Drawing.Point(605, 118);
+			this.mTb_Medidas14.Mask = "######";
 			this.mTb_Medidas14.Name = "mTb_Medidas14";
 			this.mTb_Medidas14.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas14.Tag = "1";
@@ -2120,6 +2134,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas15.Name = "lb_Medidas15";
 			this.lb_Medidas15.Text = "15. Calibración temperatura de agua";
 			this.mTb_Medidas15.Location = new System.Drawing.Point(605, 154);
+			this.mTb_Medidas15.Mask = "######";
 			this.mTb_Medidas15.Name = "mTb_Medidas15";
 			this.mTb_Medidas15.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas15.Tag = "1";
@@ -2129,6 +2144,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas16.Name = "lb_Medidas16";
 			this.lb_Medidas16.Text = "16. Calibración potencia";
 			this.mTb_Medidas16.Location = new System.Drawing.Point(605, 190);
+			this.mTb_Medidas16.Mask = "######";
 			this.mTb_Medidas16.Name = "mTb_Medidas16";
 			this.mTb_Medidas16.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas16.Tag = "1";
@@ -2138,6 +2154,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas17.Name = "lb_Medidas17";
 			this.lb_Medidas17.Text = "17. Ajuste automático intensidad";
 			this.mTb_Medidas17.Location = new System.Drawing.Point(605, 226);
+			this.mTb_Medidas17.Mask = "######";
 			this.mTb_Medidas17.Name = "mTb_Medidas17";
 			this.mTb_Medidas17.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas17.Tag = "1";
@@ -2147,6 +2164,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas18.Name = "lb_Medidas18";
 			this.lb_Medidas18.Text = "18. Ajuste automático tensión grupo";
 			this.mTb_Medidas18.Location = new System.Drawing.Point(605, 262);
+			this.mTb_Medidas18.Mask = "######";
 			this.mTb_Medidas18.Name = "mTb_Medidas18";
 			this.mTb_Medidas18.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas18.Tag = "1";
@@ -2156,6 +2174,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas19.Name = "lb_Medidas19";
 			this.lb_Medidas19.Text = "19. Ajuste automático tensión red";
 			this.mTb_Medidas19.Location = new System.Drawing.Point(605, 298);
+			this.mTb_Medidas19.Mask = "######";
 			this.mTb_Medidas19.Name = "mTb_Medidas19";
 			this.mTb_Medidas19.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas19.Tag = "1";
@@ -2165,6 +2184,7 @@ namespace Configurador_Valralin
 			this.lb_Medidas20.Name = "lb_Medidas20";
 			this.lb_Medidas20.Text = "20. Ajuste automático tensión batería";
 			this.mTb_Medidas20.Location = new System.Drawing.Point(605, 334);
+			this.mTb_Medidas20.Mask = "######";
 			this.mTb_Medidas20.Name = "mTb_Medidas20";
 			this.mTb_Medidas20.Size = new System.Drawing.Size(70, 20);
 			this.mTb_Medidas20.Tag = "1";
@@ -5602,6 +5622,7 @@ namespace Configurador_Valralin
 			this.Sincr8.Name = "Sincr8";
 			this.Sincr8.Size = new System.Drawing.Size(95, 21);
 			this.Sincr8.Tag = "1";
+			this.Sincr8.SelectedIndexChanged += new System.EventHandler(this.Sincr1_ValueChanged);
 			this.lb_Sincr9.AutoSize = true;
 			this.lb_Sincr9.Location = new System.Drawing.Point(10, 241);
 			this.lb_Sincr9.Name = "lb_Sincr9";
@@ -5737,6 +5758,7 @@ namespace Configurador_Valralin
 			this.J1939_1.Name = "J1939_1";
 			this.J1939_1.Size = new System.Drawing.Size(180, 21);
 			this.J1939_1.Tag = "1";
+			this.J1939_1.SelectedIndexChanged += new System.EventHandler(this.J1939_1_SelectedIndexChanged);
 			this.lb_J1939_2.AutoSize = true;
 			this.lb_J1939_2.Location = new System.Drawing.Point(10, 47);
 			this.lb_J1939_2.Name = "lb_J1939_2";
@@ -5755,6 +5777,7 @@ namespace Configurador_Valralin
 			this.J1939_3.Name = "J1939_3";
 			this.J1939_3.Size = new System.Drawing.Size(180, 21);
 			this.J1939_3.Tag = "1";
+			this.J1939_3.SelectedIndexChanged += new System.EventHandler(this.J1939_1_SelectedIndexChanged);
 			this.lb_J1939_4.AutoSize = true;
 			this.lb_J1939_4.Location = new System.Drawing.Point(10, 115);
 			this.lb_J1939_4.Name = "lb_J1939_4";
@@ -5773,6 +5796,7 @@ namespace Configurador_Valralin
 			this.J1939_5.Name = "J1939_5";
 			this.J1939_5.Size = new System.Drawing.Size(180, 21);
 			this.J1939_5.Tag = "1";
+			this.J1939_5.SelectedIndexChanged += new System.EventHandler(this.J1939_1_SelectedIndexChanged);
 			this.lb_J1939_6.AutoSize = true;
 			this.lb_J1939_6.Location = new System.Drawing.Point(10, 183);
 			this.lb_J1939_6.Name = "lb_J1939_6";
@@ -5784,6 +5808,7 @@ namespace Configurador_Valralin
 			this.J1939_6.Name = "J1939_6";
 			this.J1939_6.Size = new System.Drawing.Size(80, 20);
 			this.J1939_6.Tag = "1";
+			this.J1939_6.ValueChanged += new System.EventHandler(this.J1939_1_SelectedIndexChanged);
 			this.tb_Panel.Controls.Add(this.lb_PnAnunc1);
 			this.tb_Panel.Controls.Add(this.cb_PnAnunc1);
 			this.tb_Panel.Controls.Add(this.lb_PnAnunc2);
@@ -5828,6 +5853,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc1.Name = "cb_PnAnunc1";
 			this.cb_PnAnunc1.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc1.Tag = "1";
+			this.cb_PnAnunc1.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc2.AutoSize = true;
 			this.lb_PnAnunc2.Location = new System.Drawing.Point(10, 47);
 			this.lb_PnAnunc2.Name = "lb_PnAnunc2";
@@ -5836,6 +5862,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc2.Name = "cb_PnAnunc2";
 			this.cb_PnAnunc2.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc2.Tag = "1";
+			this.cb_PnAnunc2.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc3.AutoSize = true;
 			this.lb_PnAnunc3.Location = new System.Drawing.Point(10, 81);
 			this.lb_PnAnunc3.Name = "lb_PnAnunc3";
@@ -5844,6 +5871,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc3.Name = "cb_PnAnunc3";
 			this.cb_PnAnunc3.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc3.Tag = "1";
+			this.cb_PnAnunc3.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc4.AutoSize = true;
 			this.lb_PnAnunc4.Location = new System.Drawing.Point(10, 115);
 			this.lb_PnAnunc4.Name = "lb_PnAnunc4";
@@ -5852,6 +5880,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc4.Name = "cb_PnAnunc4";
 			this.cb_PnAnunc4.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc4.Tag = "1";
+			this.cb_PnAnunc4.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc5.AutoSize = true;
 			this.lb_PnAnunc5.Location = new System.Drawing.Point(10, 149);
 			this.lb_PnAnunc5.Name = "lb_PnAnunc5";
@@ -5860,6 +5889,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc5.Name = "cb_PnAnunc5";
 			this.cb_PnAnunc5.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc5.Tag = "1";
+			this.cb_PnAnunc5.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc6.AutoSize = true;
 			this.lb_PnAnunc6.Location = new System.Drawing.Point(10, 183);
 			this.lb_PnAnunc6.Name = "lb_PnAnunc6";
@@ -5868,6 +5898,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc6.Name = "cb_PnAnunc6";
 			this.cb_PnAnunc6.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc6.Tag = "1";
+			this.cb_PnAnunc6.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc7.AutoSize = true;
 			this.lb_PnAnunc7.Location = new System.Drawing.Point(335, 13);
 			this.lb_PnAnunc7.Name = "lb_PnAnunc7";
@@ -5876,6 +5907,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc7.Name = "cb_PnAnunc7";
 			this.cb_PnAnunc7.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc7.Tag = "1";
+			this.cb_PnAnunc7.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc8.AutoSize = true;
 			this.lb_PnAnunc8.Location = new System.Drawing.Point(335, 47);
 			this.lb_PnAnunc8.Name = "lb_PnAnunc8";
@@ -5884,6 +5916,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc8.Name = "cb_PnAnunc8";
 			this.cb_PnAnunc8.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc8.Tag = "1";
+			this.cb_PnAnunc8.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc9.AutoSize = true;
 			this.lb_PnAnunc9.Location = new System.Drawing.Point(335, 81);
 			this.lb_PnAnunc9.Name = "lb_PnAnunc9";
@@ -5892,6 +5925,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc9.Name = "cb_PnAnunc9";
 			this.cb_PnAnunc9.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc9.Tag = "1";
+			this.cb_PnAnunc9.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc10.AutoSize = true;
 			this.lb_PnAnunc10.Location = new System.Drawing.Point(335, 115);
 			this.lb_PnAnunc10.Name = "lb_PnAnunc10";
@@ -5900,6 +5934,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc10.Name = "cb_PnAnunc10";
 			this.cb_PnAnunc10.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc10.Tag = "1";
+			this.cb_PnAnunc10.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc11.AutoSize = true;
 			this.lb_PnAnunc11.Location = new System.Drawing.Point(335, 149);
 			this.lb_PnAnunc11.Name = "lb_PnAnunc11";
@@ -5908,6 +5943,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc11.Name = "cb_PnAnunc11";
 			this.cb_PnAnunc11.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc11.Tag = "1";
+			this.cb_PnAnunc11.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc12.AutoSize = true;
 			this.lb_PnAnunc12.Location = new System.Drawing.Point(335, 183);
 			this.lb_PnAnunc12.Name = "lb_PnAnunc12";
@@ -5916,6 +5952,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc12.Name = "cb_PnAnunc12";
 			this.cb_PnAnunc12.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc12.Tag = "1";
+			this.cb_PnAnunc12.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc13.AutoSize = true;
 			this.lb_PnAnunc13.Location = new System.Drawing.Point(660, 13);
 			this.lb_PnAnunc13.Name = "lb_PnAnunc13";
@@ -5924,6 +5961,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc13.Name = "cb_PnAnunc13";
 			this.cb_PnAnunc13.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc13.Tag = "1";
+			this.cb_PnAnunc13.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc14.AutoSize = true;
 			this.lb_PnAnunc14.Location = new System.Drawing.Point(660, 47);
 			this.lb_PnAnunc14.Name = "lb_PnAnunc14";
@@ -5932,6 +5970,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc14.Name = "cb_PnAnunc14";
 			this.cb_PnAnunc14.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc14.Tag = "1";
+			this.cb_PnAnunc14.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc15.AutoSize = true;
 			this.lb_PnAnunc15.Location = new System.Drawing.Point(660, 81);
 			this.lb_PnAnunc15.Name = "lb_PnAnunc15";
@@ -5940,6 +5979,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc15.Name = "cb_PnAnunc15";
 			this.cb_PnAnunc15.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc15.Tag = "1";
+			this.cb_PnAnunc15.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc16.AutoSize = true;
 			this.lb_PnAnunc16.Location = new System.Drawing.Point(660, 115);
 			this.lb_PnAnunc16.Name = "lb_PnAnunc16";
@@ -5948,6 +5988,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc16.Name = "cb_PnAnunc16";
 			this.cb_PnAnunc16.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc16.Tag = "1";
+			this.cb_PnAnunc16.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.lb_PnAnunc17.AutoSize = true;
 			this.lb_PnAnunc17.Location = new System.Drawing.Point(660, 149);
 			this.lb_PnAnunc17.Name = "lb_PnAnunc17";
@@ -5956,6 +5997,7 @@ namespace Configurador_Valralin
 			this.cb_PnAnunc17.Name = "cb_PnAnunc17";
 			this.cb_PnAnunc17.Size = new System.Drawing.Size(220, 21);
 			this.cb_PnAnunc17.Tag = "1";
+			this.cb_PnAnunc17.SelectedIndexChanged += new System.EventHandler(this.cb_PnAnunc1_SelectedIndexChanged);
 			this.tb_Sensores.Controls.Add(this.tbC_Sensores);
 			this.tb_Sensores.Name = "tb_Sensores";
 			this.tb_Sensores.Text = "Sensores";
@@ -6219,6 +6261,7 @@ namespace Configurador_Valralin
 			this.cb_NPuntosP.Name = "cb_NPuntosP";
 			this.cb_NPuntosP.Size = new System.Drawing.Size(60, 21);
 			this.cb_NPuntosP.Tag = "1";
+			this.cb_NPuntosP.SelectedIndexChanged += new System.EventHandler(this.cb_NPuntosP_SelectedIndexChanged);
 			this.lb_TituloPres.AutoSize = true;
 			this.lb_TituloPres.Location = new System.Drawing.Point(70, 52);
 			this.lb_TituloPres.Name = "lb_TituloPres";
@@ -6236,11 +6279,13 @@ namespace Configurador_Valralin
 			this.pres1.Name = "pres1";
 			this.pres1.Size = new System.Drawing.Size(95, 20);
 			this.pres1.Tag = "1";
+			this.pres1.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres1.Location = new System.Drawing.Point(180, 70);
 			this.respres1.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres1.Name = "respres1";
 			this.respres1.Size = new System.Drawing.Size(95, 20);
 			this.respres1.Tag = "1";
+			this.respres1.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres2.AutoSize = true;
 			this.lb_PuntoPres2.Location = new System.Drawing.Point(10, 99);
 			this.lb_PuntoPres2.Name = "lb_PuntoPres2";
@@ -6250,11 +6295,13 @@ namespace Configurador_Valralin
 			this.pres2.Name = "pres2";
 			this.pres2.Size = new System.Drawing.Size(95, 20);
 			this.pres2.Tag = "1";
+			this.pres2.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres2.Location = new System.Drawing.Point(180, 96);
 			this.respres2.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres2.Name = "respres2";
 			this.respres2.Size = new System.Drawing.Size(95, 20);
 			this.respres2.Tag = "1";
+			this.respres2.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres3.AutoSize = true;
 			this.lb_PuntoPres3.Location = new System.Drawing.Point(10, 125);
 			this.lb_PuntoPres3.Name = "lb_PuntoPres3";
@@ -6264,11 +6311,13 @@ namespace Configurador_Valralin
 			this.pres3.Name = "pres3";
 			this.pres3.Size = new System.Drawing.Size(95, 20);
 			this.pres3.Tag = "1";
+			this.pres3.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres3.Location = new System.Drawing.Point(180, 122);
 			this.respres3.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres3.Name = "respres3";
 			this.respres3.Size = new System.Drawing.Size(95, 20);
 			this.respres3.Tag = "1";
+			this.respres3.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres4.AutoSize = true;
 			this.lb_PuntoPres4.Location = new System.Drawing.Point(10, 151);
 			this.lb_PuntoPres4.Name = "lb_PuntoPres4";
@@ -6278,11 +6327,13 @@ namespace Configurador_Valralin
 			this.pres4.Name = "pres4";
 			this.pres4.Size = new System.Drawing.Size(95, 20);
 			this.pres4.Tag = "1";
+			this.pres4.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres4.Location = new System.Drawing.Point(180, 148);
 			this.respres4.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres4.Name = "respres4";
 			this.respres4.Size = new System.Drawing.Size(95, 20);
 			this.respres4.Tag = "1";
+			this.respres4.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres5.AutoSize = true;
 			this.lb_PuntoPres5.Location = new System.Drawing.Point(10, 177);
 			this.lb_PuntoPres5.Name = "lb_PuntoPres5";
@@ -6292,11 +6343,13 @@ namespace Configurador_Valralin
 			this.pres5.Name = "pres5";
 			this.pres5.Size = new System.Drawing.Size(95, 20);
 			this.pres5.Tag = "1";
+			this.pres5.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres5.Location = new System.Drawing.Point(180, 174);
 			this.respres5.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres5.Name = "respres5";
 			this.respres5.Size = new System.Drawing.Size(95, 20);
 			this.respres5.Tag = "1";
+			this.respres5.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres6.AutoSize = true;
 			this.lb_PuntoPres6.Location = new System.Drawing.Point(10, 203);
 			this.lb_PuntoPres6.Name = "lb_PuntoPres6";
@@ -6306,11 +6359,13 @@ namespace Configurador_Valralin
 			this.pres6.Name = "pres6";
 			this.pres6.Size = new System.Drawing.Size(95, 20);
 			this.pres6.Tag = "1";
+			this.pres6.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres6.Location = new System.Drawing.Point(180, 200);
 			this.respres6.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres6.Name = "respres6";
 			this.respres6.Size = new System.Drawing.Size(95, 20);
 			this.respres6.Tag = "1";
+			this.respres6.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres7.AutoSize = true;
 			this.lb_PuntoPres7.Location = new System.Drawing.Point(10, 229);
 			this.lb_PuntoPres7.Name = "lb_PuntoPres7";
@@ -6320,11 +6375,13 @@ namespace Configurador_Valralin
 			this.pres7.Name = "pres7";
 			this.pres7.Size = new System.Drawing.Size(95, 20);
 			this.pres7.Tag = "1";
+			this.pres7.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres7.Location = new System.Drawing.Point(180, 226);
 			this.respres7.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres7.Name = "respres7";
 			this.respres7.Size = new System.Drawing.Size(95, 20);
 			this.respres7.Tag = "1";
+			this.respres7.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.lb_PuntoPres8.AutoSize = true;
 			this.lb_PuntoPres8.Location = new System.Drawing.Point(10, 255);
 			this.lb_PuntoPres8.Name = "lb_PuntoPres8";
@@ -6334,11 +6391,13 @@ namespace Configurador_Valralin
 			this.pres8.Name = "pres8";
 			this.pres8.Size = new System.Drawing.Size(95, 20);
 			this.pres8.Tag = "1";
+			this.pres8.ValueChanged += new System.EventHandler(this.pres1_ValueChanged);
 			this.respres8.Location = new System.Drawing.Point(180, 252);
 			this.respres8.Maximum = new decimal(new int[] { 65534, 0, 0, 0});
 			this.respres8.Name = "respres8";
 			this.respres8.Size = new System.Drawing.Size(95, 20);
 			this.respres8.Tag = "1";
+			this.respres8.ValueChanged += new System.EventHandler(this.respres1_ValueChanged);
 			this.pn_GraphPres.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.pn_GraphPres.Location = new System.Drawing.Point(320, 8);
 			this.pn_GraphPres.Name = "pn_GraphPres";

@@ -69,6 +69,8 @@ namespace Configurador_Valralin.Tests
 					Priv.Campo<NumericUpDown>(f, "tiempos16").Value = 12.5m;
 					Priv.Campo<ComboBox>(f, "regul2").SelectedIndex = 0;
 					Priv.Campo<ComboBox>(f, "alarma104").SelectedIndex = 1;
+					Priv.Campo<ComboBox>(f, "J1939_5").SelectedIndex = 2;
+					Priv.Campo<ComboBox>(f, "cb_PnAnunc2").SelectedIndex = 4;
 					Priv.Campo<TextBox>(f, "tb_nserie").Text = "A12";
 					guardados = Valores(f);
 					// El diálogo propone el número de serie; se guarda con una ruta de "/"
@@ -99,6 +101,7 @@ namespace Configurador_Valralin.Tests
 					// Lo cargado se escribe en la placa con "Escribir parámetros"
 					Priv.Pulsar(f, "btn_EscrParametros_Click");
 					Assert.True(Ui.Esperar(() => placa.Lineas.Any(l => l.StartsWith("<- 05000101 [01 63 00]")), 20000));
+					Assert.True(Ui.Esperar(() => placa.Lineas.Any(l => l.StartsWith("<- 05000600 [05 02]")) && placa.Lineas.Any(l => l.StartsWith("<- 05000B01 [01 04 00]")), 20000));
 					Programa.Cerrar(f);
 				});
 			}

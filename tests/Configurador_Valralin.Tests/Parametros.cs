@@ -96,20 +96,28 @@ namespace Configurador_Valralin.Tests
 					Priv.Campo<NumericUpDown>(f, "selector2").Value = 7;
 					Priv.Campo<NumericUpDown>(f, "SegZ1").Value = 30;
 					Priv.Campo<NumericUpDown>(f, "Sincr1").Value = 5;
+					Priv.Campo<NumericUpDown>(f, "J1939_6").Value = 2.5m;
+					Priv.Campo<ComboBox>(f, "Sincr8").SelectedIndex = 1;
+					Priv.Campo<ComboBox>(f, "J1939_1").SelectedIndex = 4;
+					Priv.Campo<ComboBox>(f, "J1939_3").SelectedIndex = 2;
+					Priv.Campo<ComboBox>(f, "J1939_5").SelectedIndex = 1;
+					Priv.Campo<ComboBox>(f, "cb_PnAnunc1").SelectedIndex = 3;
 					placa.Limpiar();
 					Escribir(f);
 					// Cada item va al grupo y a la conmutación; el contador 10 en minutos
 					Recibe(placa, "05000300 [01 F0 00]", "05000100 [01 F0 00]", "05000301 [10 7D 00]", "05000101 [10 7D 00]",
 						"05000303 [1A 87 00]", "05000103 [1A 87 00]", "05000304 [01 02 00]", "05000104 [01 02 00]",
 						"05000305 [0A 28 23]", "05000105 [0A 28 23]", "05000306 [01 08 00]", "05000106 [01 08 00]",
-						"05000107 [02 07 00]", "05000908 [01 1E 00]", "05000308 [01 05 00]");
+						"05000107 [02 07 00]", "05000908 [01 1E 00]", "05000308 [01 05 00]", "05000308 [08 01 00]",
+						"05000600 [01 21]", "05000600 [03 02]", "05000600 [05 01]", "05000600 [06 19]", "05000B01 [00 03 00]");
 					Assert.False(f.ArregloLlegint);
 					Assert.Contains(f.Textos[83], Priv.Campo<RichTextBox>(f, "Log").Text);
 					Leer(f);
 					Assert.Equal("240", Priv.Campo<MaskedTextBox>(f, "mTb_Medidas1").Text);
 					Assert.Equal("150", Priv.Campo<TextBox>(f, "contador10p").Text);
-					Assert.Equal(new[] { 12.5m, 13.5m, 7m, 30m, 5m }, new[] { "tiempos16", "umbrales26", "selector2", "SegZ1", "Sincr1" }.Select(n => Valor(f, n)));
-					Assert.Equal(new[] { 2, 3 }, new[] { "alarma1", "EntSal1" }.Select(n => Priv.Campo<ComboBox>(f, n).SelectedIndex));
+					Assert.Equal(new[] { 12.5m, 13.5m, 7m, 30m, 5m, 2.5m }, new[] { "tiempos16", "umbrales26", "selector2", "SegZ1", "Sincr1", "J1939_6" }.Select(n => Valor(f, n)));
+					Assert.Equal(new[] { 2, 3, 1, 4, 2, 1, 3 }, new[] { "alarma1", "EntSal1", "Sincr8", "J1939_1", "J1939_3", "J1939_5", "cb_PnAnunc1" }
+						.Select(n => Priv.Campo<ComboBox>(f, n).SelectedIndex));
 					Programa.Cerrar(f);
 				});
 		}
@@ -178,13 +186,18 @@ namespace Configurador_Valralin.Tests
 					ComboBox puntos = Priv.Campo<ComboBox>(f, "cb_NPuntos");
 					puntos.SelectedIndex = 2;
 					Priv.Campo<NumericUpDown>(f, "temp2").Value = 15;
+					Priv.Campo<ComboBox>(f, "cb_NPuntosP").SelectedIndex = 3;
+					Priv.Campo<NumericUpDown>(f, "pres3").Value = 5;
+					Priv.Campo<NumericUpDown>(f, "respres3").Value = 90;
 					placa.Limpiar();
 					Escribir(f);
 					Assert.True(Ui.Esperar(() => Escrituras(placa).Length == 33, 3000));
 					Assert.Equal(new[] { "07000103 [C0 02]", "07000103 [00 EC FF]", "07000103 [01 28 23]", "07000103 [02 0F 00]", "07000103 [03 88 13]", "07000103 [04 FF FF]" }, Escrituras(placa).Take(6));
+					Assert.Equal(new[] { "07000103 [14 05 00]", "07000103 [15 5A 00]", "07000103 [16 FF FF]" }, Escrituras(placa).Skip(21).Take(3));
 					Leer(f);
 					Assert.Equal("2", puntos.Text);
-					Assert.Equal(15m, Valor(f, "temp2"));
+					Assert.Equal("3", Priv.Campo<ComboBox>(f, "cb_NPuntosP").Text);
+					Assert.Equal(new[] { 15m, 5m, 90m }, new[] { "temp2", "pres3", "respres3" }.Select(n => Valor(f, n)));
 					// Con un solo punto no hay curva que trazar
 					puntos.SelectedIndex = 1;
 					grafica.Refresh();

@@ -70,6 +70,12 @@ namespace Configurador_Valralin.Tests
 					entrada1.Checked = false;
 					Assert.Equal(0UL, f.TeleSeñal[1, 2]);
 					Assert.Empty(salida2.Nodes);
+					// Los botones de alarma general siguen los 29 bits de alarmas y los 8 de la conmutación
+					foreach (string casilla in Enumerable.Range(1, 28).Select(i => "cb_AG" + i).Concat(Enumerable.Range(1, 8).Select(i => "cb_AC" + i)))
+						Priv.Campo<CheckBox>(f, casilla).Checked = true;
+					Assert.False(Marcada(f, "btn_AlarmaGeneral1"));
+					Priv.Campo<CheckBox>(f, "cb_AG29").Checked = true;
+					Assert.True(Marcada(f, "btn_AlarmaGeneral1"));
 					Programa.Cerrar(f);
 				});
 		}
