@@ -214,5 +214,11 @@ namespace Configurador_Valralin.Tests
 			Priv.Pulsar(f, "btn_pass_Click");
 			Ui.Esperar(() => f.IsDisposed || Ui.Mensajes.Count > 0, 3000);
 		}
+
+		// El texto del registro de actividades
+		public static string Log(PPal f)
+		{
+			return Priv.Campo<RichTextBox>(f, "Log").Text;
+		}
 	}
 }

@@ -64,7 +64,7 @@ namespace Configurador_Valralin.Tests
 					Priv.Pulsar(f, "button11_Click");
 					Assert.Contains(Ui.Mensajes, m => m.Contains(f.Textos[0x60]));
 					Priv.Pulsar(f, "btn_LeerParametros_Click");
-					Assert.True(Ui.Esperar(() => Priv.Campo<RichTextBox>(f, "Log").Text.Contains(f.Textos[149]), 30000));
+					Assert.True(Ui.Esperar(() => Programa.Log(f).Contains(f.Textos[149]), 30000));
 					Priv.Campo<NumericUpDown>(f, "tiempos1").Value = 99;
 					Priv.Campo<NumericUpDown>(f, "tiempos16").Value = 12.5m;
 					Priv.Campo<ComboBox>(f, "regul2").SelectedIndex = 0;
@@ -97,7 +97,7 @@ namespace Configurador_Valralin.Tests
 					Assert.Equal(carpeta + "/", IniStructure.ReadIni(Path.Combine(Application.StartupPath, "config.ini")).GetValue("Dirs", "Cargar"));
 					Dictionary<string, object> cargados = Valores(f);
 					Assert.Empty(guardados.Where(v => !Equals(cargados[v.Key], v.Value)).Select(v => v.Key + "=" + v.Value + "/" + cargados[v.Key]));
-					Assert.All(new[] { 5, 6, 10, 13, 16, 18 }, i => Assert.Contains(f.Textos[i], Priv.Campo<RichTextBox>(f, "Log").Text));
+					Assert.All(new[] { 5, 6, 10, 13, 16, 18 }, i => Assert.Contains(f.Textos[i], Programa.Log(f)));
 					// Lo cargado se escribe en la placa con "Escribir parámetros"
 					Priv.Pulsar(f, "btn_EscrParametros_Click");
 					Assert.True(Ui.Esperar(() => placa.Lineas.Any(l => l.StartsWith("<- 05000101 [01 63 00]")), 20000));
@@ -122,7 +122,7 @@ namespace Configurador_Valralin.Tests
 					AlAbrirse("DialogForm", d => Elegir(d, n => fichero));
 					Priv.Pulsar(f, "button12_Click_2");
 					Assert.Equal(new object[] { 42m, 3m, "Aviso", "NUEVO" }, new object[] { Valor(f, "tiempos5"), Valor(f, "tiempos15"), Valor(f, "alarma104"), f.nomProg[0] });
-					string log = Priv.Campo<RichTextBox>(f, "Log").Text;
+					string log = Programa.Log(f);
 					Assert.Contains(f.Textos[0] + "10000" + f.Textos[1] + "15", log);
 					Assert.DoesNotContain(f.Textos[5], log);
 					Assert.Contains(f.Textos[13], log);

@@ -38,11 +38,6 @@ namespace Configurador_Valralin.Tests
 				+ "-" + r.hasta.ToString("HH:mm") + " " + r.rect).OrderBy(r => r).ToArray();
 		}
 
-		static string Log(PPal f)
-		{
-			return Priv.Campo<RichTextBox>(f, "Log").Text;
-		}
-
 		[Theory]
 		[InlineData(2)]
 		[InlineData(4)]
@@ -91,19 +86,19 @@ namespace Configurador_Valralin.Tests
 					Assert.True(Ui.Esperar(() => placa.Lineas.Count(l => l.Contains("escritura del rango")) == 35, 3000));
 					Assert.Contains("<- 05000209 [0A 06 00 09 1E 01]   escritura del rango 10", placa.Lineas);
 					Assert.Contains("<- 05000209 [14 0C 00 0E 00 03]   escritura del rango 20", placa.Lineas);
-					Assert.Contains(f.Textos[95], Log(f));
+					Assert.Contains(f.Textos[95], Programa.Log(f));
 					// Borrar todos y leerlos de la placa: vuelven con la misma forma
 					Priv.Pulsar(f, "btn_BorrarRangos_Click");
 					Assert.Empty(f.rectanguls);
 					Priv.Pulsar(f, "button12_Click");
-					Assert.True(Ui.Esperar(() => Log(f).Contains(f.Textos[64]), 3000));
+					Assert.True(Ui.Esperar(() => Programa.Log(f).Contains(f.Textos[64]), 3000));
 					Assert.Equal(rangos, Rangos(f));
 					Assert.True(f.indices[0, 1] && f.indices[1, 1] && !f.indices[1, 2]);
 					// Sin rangos en la placa la lectura lo dice
 					Priv.Pulsar(f, "btn_BorrarRangos_Click");
 					Priv.Pulsar(f, "btn_EscribirRangos_Click");
 					Priv.Pulsar(f, "button12_Click");
-					Assert.True(Ui.Esperar(() => Log(f).Contains(f.Textos[65]), 3000));
+					Assert.True(Ui.Esperar(() => Programa.Log(f).Contains(f.Textos[65]), 3000));
 					Programa.Cerrar(f);
 				});
 		}

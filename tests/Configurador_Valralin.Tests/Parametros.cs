@@ -73,7 +73,7 @@ namespace Configurador_Valralin.Tests
 					PPal f = Leer(Programa.Abrir());
 					// Entrada 22 con código 7 (índice 2) y 23 con 30, fuera de la lista (índice 19)
 					Assert.Equal(2, Priv.Campo<ComboBox>(f, "EntSal22").SelectedIndex);
-					Assert.Contains(f.Textos[69] + "19" + f.Textos[1] + "23", Priv.Campo<RichTextBox>(f, "Log").Text);
+					Assert.Contains(f.Textos[69] + "19" + f.Textos[1] + "23", Programa.Log(f));
 					// Desde la versión 0x106 la energía viaja en las mismas unidades que se escriben
 					Assert.Equal("15", Priv.Campo<MaskedTextBox>(f, "contador5").Text);
 					Programa.Cerrar(f);
@@ -111,7 +111,7 @@ namespace Configurador_Valralin.Tests
 						"05000107 [02 07 00]", "05000908 [01 1E 00]", "05000308 [01 05 00]", "05000308 [08 01 00]",
 						"05000600 [01 21]", "05000600 [03 02]", "05000600 [05 01]", "05000600 [06 19]", "05000B01 [00 03 00]");
 					Assert.False(f.ArregloLlegint);
-					Assert.Contains(f.Textos[83], Priv.Campo<RichTextBox>(f, "Log").Text);
+					Assert.Contains(f.Textos[83], Programa.Log(f));
 					Leer(f);
 					Assert.Equal("240", Priv.Campo<MaskedTextBox>(f, "mTb_Medidas1").Text);
 					Assert.Equal("150", Priv.Campo<TextBox>(f, "contador10p").Text);

@@ -15,11 +15,6 @@ namespace Configurador_Valralin.Tests
 			return Priv.Campo<CheckBox>(f, casilla).Checked;
 		}
 
-		static bool EnElLog(PPal f, string texto)
-		{
-			return Priv.Campo<RichTextBox>(f, "Log").Text.Contains(texto);
-		}
-
 		[Fact]
 		public void LaTeleSenalSeLeeMarcaYEscribe()
 		{
@@ -28,7 +23,7 @@ namespace Configurador_Valralin.Tests
 				{
 					PPal f = Programa.Abrir();
 					Priv.Pulsar(f, "btn_LeerTeleSeñal_Click");
-					Assert.True(Ui.Esperar(() => EnElLog(f, f.Textos[66]) && Marcada(f, "cb_EE1"), 5000));
+					Assert.True(Ui.Esperar(() => Programa.Log(f).Contains(f.Textos[66]) && Marcada(f, "cb_EE1"), 5000));
 					Assert.True(Marcada(f, "cb_EE2") && Marcada(f, "cb_EE6") && !Marcada(f, "cb_EE3"));
 					Assert.Equal(3, Priv.Campo<TreeView>(f, "tv_TeleSeñal").Nodes[0].Nodes["Estado entradas"].Nodes.Count);
 					Assert.Equal(0x1FFFFFFFUL, f.TeleSeñal[1, 4]);
@@ -38,7 +33,7 @@ namespace Configurador_Valralin.Tests
 					Priv.Llamar(f, "btn_AlarmaGeneral_Click", todas, EventArgs.Empty);
 					Priv.Campo<CheckBox>(f, "cb_ES1").Checked = true;
 					Priv.Pulsar(f, "btn_EscrTeleseñal_Click");
-					Assert.True(Ui.Esperar(() => EnElLog(f, f.Textos[63]), 3000));
+					Assert.True(Ui.Esperar(() => Programa.Log(f).Contains(f.Textos[63]), 3000));
 					Assert.Contains("<- 05000514 [FF FF FF 1F 00 00 00 00]   escritura de TeleSeñal fila 1 bloque 4", placa.Lineas);
 					Programa.Cerrar(f);
 					// Otra sesión lee esa salida de la placa
