@@ -339,6 +339,7 @@ namespace Configurador_Valralin
 			{
 				// Mensaje de error, porque la hora inicial es mayor que la final
 				MessageBox.Show(TextosRangos[1]);
+				return;	// El diálogo sigue abierto para corregirla
 			}
 			else
 			{
@@ -389,8 +390,6 @@ namespace Configurador_Valralin
 					}
 				}
 			}
-			// This runs even after the error message, so invalid input closes the dialog without
-			// changing rect.
 			this.Close();
 		}
 
@@ -424,6 +423,7 @@ namespace Configurador_Valralin
 			s_qry.Parameters.Add("@texto",OleDbType.VarChar,255);
 			s_qry.Parameters.Add("@trad",OleDbType.VarChar,255);
 			conn.Open();
+			query.ExecuteNonQuery();
 
 			// The keys are written as "TextosRangos[i]", the format that cargarIdioma parses back
 			// into the array.

@@ -63,11 +63,16 @@ namespace Configurador_Valralin
             // Convert.ToByte throws for any year that falls outside 2000..2255.
             mensaje_can[4] = Convert.ToByte(DateTime.Now.Year - 2000);
             // Hour and minute come from the text boxes and not from the system clock.
-            // btn_ObtnHoraSist_Click only sets horaRTC/minRTC and act_Reloj. Convert.ToByte throws
-            // on empty text, non-numeric text or values above 255, and nothing here catches it. It
-            // does not check 0..23 or 0..59.
-            mensaje_can[5] = Convert.ToByte(tb_Hora.Text);
-            mensaje_can[6] = Convert.ToByte(tb_Min.Text);
+            // btn_ObtnHoraSist_Click only sets horaRTC/minRTC and act_Reloj. An hour outside 0..23
+            // or a minute outside 0..59, empty or not a number, is shown and nothing is sent.
+            byte hora, min;
+            if (!byte.TryParse(tb_Hora.Text, out hora) || hora > 23 || !byte.TryParse(tb_Min.Text, out min) || min > 59)
+            {
+                MessageBox.Show(Textos[68] + "'" + tb_Hora.Text + ":" + tb_Min.Text + Textos[58], Textos[56], MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+            mensaje_can[5] = hora;
+            mensaje_can[6] = min;
             mensaje_can[7] = 0;
 
             cc.L_Hilo_CAN.Enviar_Mensaje_CAN(id, mensaje_can, 8);
@@ -304,12 +309,10 @@ namespace Configurador_Valralin
                                             else
                                             {
                                                 Flag_Fuera_de_Rango = true;
-                                                // The error message takes the number from the first
-                                                // two characters, while matching used the text
-                                                // before '.'. For three-digit alarm numbers the
-                                                // logged number differs from the control's.
+                                                // The error message takes the number from the text
+                                                // before '.', as the matching does.
                                                 AgregarLog(Textos[0] + fileIni.GetValue("Alarmas", y) + Textos[1] +
-                                                         Convert.ToDecimal(y.Substring(0, 2)) +
+                                                         Convert.ToDecimal(y.Substring(0, y.IndexOf('.'))) +
                                                                          Textos[12] +
                                                         ((NumericUpDown)x).Minimum + Textos[3] + ((NumericUpDown)x).Maximum + Textos[4] + "\n",
                                                                                              System.Drawing.Color.Red);
@@ -345,7 +348,7 @@ namespace Configurador_Valralin
                                             {
                                                 Flag_Fuera_de_Rango = true;
                                                 AgregarLog(Textos[7] + fileIni.GetValue("Alarmas", y) + Textos[8] +
-                                                                        Convert.ToDecimal(y.Substring(0, 2)) +
+                                                                        Convert.ToDecimal(y.Substring(0, y.IndexOf('.'))) +
                                                                     Textos[11] + "\n", System.Drawing.Color.Red);
                                             }
                                         }
@@ -370,7 +373,7 @@ namespace Configurador_Valralin
                                             {
                                                 Flag_Fuera_de_Rango = true;
                                                 AgregarLog(Textos[0] + fileIni.GetValue("Alarmas", y) + Textos[1] +
-                                                                         Convert.ToDecimal(y.Substring(0, 2)) +
+                                                                         Convert.ToDecimal(y.Substring(0, y.IndexOf('.'))) +
                                                                          Textos[12] +
                                                         ((NumericUpDown)x).Minimum + Textos[3] + ((NumericUpDown)x).Maximum + Textos[4] + "\n",
                                                                                             System.Drawing.Color.Red);

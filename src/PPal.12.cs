@@ -34,13 +34,14 @@ namespace Configurador_Valralin {
 
               try {
                 // Each digit is sent as its numeric value, not as ASCII: subtracting 48 ('0')
-                // turns '7' into 7, so "1234" gives bytes 1,2,3,4. A code shorter than four
-                // characters throws IndexOutOfRange here and lands in the catch; a non-digit
-                // character is not rejected and is sent as whatever the subtraction yields.
+                // turns '7' into 7, so "1234" gives bytes 1,2,3,4. A code that is not four
+                // digits (shorter, longer or with another character) lands in the catch.
                 data[1] = (byte) (text[0] - (byte) 48);
                 data[2] = (byte) (text[1] - (byte) 48);
                 data[3] = (byte) (text[2] - (byte) 48);
                 data[4] = (byte) (text[3] - (byte) 48);
+                if (text.Length != 4 || data[1] > 9 || data[2] > 9 || data[3] > 9 || data[4] > 9)
+                  throw new FormatException();
               } catch (Exception) {
                 MessageBox.Show(Textos[22], Textos[23], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 // This clears the password box, not the code boxes; the code boxes are cleared
@@ -82,6 +83,8 @@ namespace Configurador_Valralin {
                 data[2] = (byte) (text[1] - (byte) 48);
                 data[3] = (byte) (text[2] - (byte) 48);
                 data[4] = (byte) (text[3] - (byte) 48);
+                if (text.Length != 4 || data[1] > 9 || data[2] > 9 || data[3] > 9 || data[4] > 9)
+                  throw new FormatException();
               } catch (Exception) {
                 MessageBox.Show(Textos[22], Textos[23], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 tb_pass.Clear();
@@ -119,6 +122,8 @@ namespace Configurador_Valralin {
                 data[2] = (byte) (text[1] - (byte) 48);
                 data[3] = (byte) (text[2] - (byte) 48);
                 data[4] = (byte) (text[3] - (byte) 48);
+                if (text.Length != 4 || data[1] > 9 || data[2] > 9 || data[3] > 9 || data[4] > 9)
+                  throw new FormatException();
               } catch (Exception) {
                 MessageBox.Show(Textos[22], Textos[23], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 tb_pass.Clear();

@@ -554,11 +554,11 @@ namespace Configurador_Valralin
                         relacion = relacion * div;
                         ValRelY = Convert.ToInt32(vPuntos[i].Y - relacion);
 
-                        // The X pixel is computed inside the Y branch, so the divisor used for X
-                        // depends on whether the Y values differ. The arithmetic is integer, so
-                        // the fraction is truncated.
-                        vPuntosG[i].X = ValRelX * 430 / maxX + 35;
-                        vPuntosG[i].Y = pn_GraphTemp.Height - (ValRelY * 260 / maxY + 35);
+                        // The arithmetic is integer, so the fraction is truncated. An axis whose
+                        // values are all equal has no range: its points sit at the origin, 35 px.
+                        // Y is scaled by its range, as ValRelY / maxY has no value when maxY is 0.
+                        vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
+                        vPuntosG[i].Y = pn_GraphTemp.Height - ((vPuntos[i].Y - minY) * 260 / (maxY - minY) + 35);
                     }
                     else
                     {
@@ -567,8 +567,8 @@ namespace Configurador_Valralin
                         relacion = relacion * div;
                         ValRelY = Convert.ToInt32(vPuntos[i].Y - relacion);
 
-                        vPuntosG[i].X = ValRelX * 430 / (1) + 35;
-                        vPuntosG[i].Y = pn_GraphTemp.Height - (ValRelY * 260 / (1) + 35);
+                        vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
+                        vPuntosG[i].Y = pn_GraphTemp.Height - 35;
                     }
 
 
@@ -915,9 +915,9 @@ namespace Configurador_Valralin
                         relacion = relacion * div;
                         ValRelYP = Convert.ToInt32(vPuntos[i].Y - relacion);
 
-                        // As with temperature, the point lands at (X-min)*430/(max-min)+35 when
-                        // both spreads are nonzero.
-                        vPuntosG[i].X = ValRelXP * 430 / maxXP + 35;
+                        // As with temperature, the point lands at (X-min)*430/(max-min)+35, or at
+                        // the origin when all X values are equal.
+                        vPuntosG[i].X = (maxXP > minXP) ? ValRelXP * 430 / maxXP + 35 : 35;
                         vPuntosG[i].Y = pn_GraphPres.Height - (ValRelYP * 260 / maxYP + 35);
                     }
                     else
@@ -927,8 +927,8 @@ namespace Configurador_Valralin
                         relacion = relacion * div;
                         ValRelYP = Convert.ToInt32(vPuntos[i].Y - relacion);
 
-                        vPuntosG[i].X = ValRelXP * 430 / (1) + 35;
-                        vPuntosG[i].Y = pn_GraphPres.Height - (ValRelYP * 260 / (1) + 35);
+                        vPuntosG[i].X = (maxXP > minXP) ? ValRelXP * 430 / maxXP + 35 : 35;
+                        vPuntosG[i].Y = pn_GraphPres.Height - 35;
                     }
 
 

@@ -396,18 +396,9 @@ namespace Configurador_Valralin
             dataReader = query.ExecuteReader();
             while (dataReader.Read())
             {
-                // si es el combo de idioma lo actualizo y paso el siguiente
-                if (dataReader.GetString(0) == "cb_Idiomas")
-                {
-                    // Combo item lists are stored as a single string with "@/" after each item,
-                    // the same form insertaRecursivamente writes. RemoveEmptyEntries drops the
-                    // empty piece after the last separator.
-                    string[] tagABorrar ={ "@/" };
-                    Sincr8.Items.Clear();
-                    Sincr8.Items.AddRange(dataReader.GetString(1).Split(tagABorrar, StringSplitOptions.RemoveEmptyEntries));
-                    Sincr8.DropDownWidth = CalcuMaxWithd(Sincr8);
-                }
-                else
+                // si es el combo de idioma paso el siguiente: sus elementos son los nombres de
+                // las tablas de idiomas, que IdiomasDisp lee de la tabla Idiomas
+                if (dataReader.GetString(0) != "cb_Idiomas")
                 {
                     cambiaTexto(dataReader.GetString(0), dataReader.GetString(1), this);
                 }

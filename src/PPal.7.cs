@@ -1624,11 +1624,11 @@ namespace Configurador_Valralin
                             }
                         }
                     }
-                    // The bar is reset and success is logged before WriteIni runs.
+                    // The bar is reset, and success is logged only when WriteIni has written the
+                    // device file at the path the user chose in the dialog.
                     this.progressBar1.Value = 0;
-                    this.AgregarLog(this.Textos[0x61] + "\n", Color.Black);
-                    // The device file is written at the path the user chose in the dialog.
-                    IniStructure.WriteIni(iniStructure, fileName);
+                    if (IniStructure.WriteIni(iniStructure, fileName))
+                        this.AgregarLog(this.Textos[0x61] + "\n", Color.Black);
                 }
             }
         }

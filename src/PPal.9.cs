@@ -203,9 +203,9 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    // The log shows only the first two characters as the
-                                                    // alarm number.
-                                                    AgregarLog(Textos[7] + iniFile.GetValue("Alarmas", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[11] + "\n", Color.Red);
+                                                    // The log shows the alarm number as the matching
+                                                    // reads it, the text before the first dot.
+                                                    AgregarLog(Textos[7] + iniFile.GetValue("Alarmas", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[11] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -221,7 +221,7 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
+                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -249,7 +249,7 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    AgregarLog(Textos[7] + iniFile.GetValue("Alarmas", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[11] + "\n", Color.Red);
+                                                    AgregarLog(Textos[7] + iniFile.GetValue("Alarmas", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[11] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -265,7 +265,7 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
+                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -291,7 +291,7 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    AgregarLog(Textos[7] + iniFile.GetValue("Alarmas", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[11] + "\n", Color.Red);
+                                                    AgregarLog(Textos[7] + iniFile.GetValue("Alarmas", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[11] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -307,7 +307,7 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
+                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -351,7 +351,7 @@ namespace Configurador_Valralin
                                                 else
                                                 {
                                                     errorParseo = true;
-                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
+                                                    AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
                                                 }
                                             }
                                         }
@@ -395,7 +395,7 @@ namespace Configurador_Valralin
                                                     else
                                                     {
                                                         errorParseo = true;
-                                                        AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, 2)) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
+                                                        AgregarLog(Textos[0] + iniFile.GetValue("Alarmas", clave) + Textos[1] + Convert.ToDecimal(clave.Substring(0, clave.IndexOf('.'))) + Textos[12] + ((NumericUpDown)cb).Minimum + Textos[3] + ((NumericUpDown)cb).Maximum + Textos[4] + "\n", Color.Red);
                                                     }
                                                 }
                                             }
@@ -801,7 +801,7 @@ namespace Configurador_Valralin
                                                 errorParseo = true;
                                                 // The error text for this section comes from
                                                 // TxtAmpl16 rather than Textos.
-                                                AgregarLog(Textos[7] + iniFile.GetValue("PnAnunc", clave) + Textos[8] + Convert.ToDecimal(clave.Substring(0, 2)) + TxtAmpl16[11] + " " + TxtAmpl16[16] + "\n", Color.Red);
+                                                AgregarLog(Textos[7] + iniFile.GetValue("PnAnunc", clave) + Textos[8] + Convert.ToDecimal(clave) + TxtAmpl16[11] + " " + TxtAmpl16[16] + "\n", Color.Red);
                                             }
                                         }
                                     }
@@ -932,9 +932,14 @@ namespace Configurador_Valralin
                             errorParseo = true;
                             AgregarLog(Textos[98] + tseñEx.ToString() + Textos[99] + "\n", Color.Red);
                         }
+
+                        // The TeleSeñal success line is written only if its block set no error.
+                        if(!errorParseo && hay_TeleSeñal)
+                            AgregarLog(Textos[100] + "\n", Color.Black);
                     }
 
                     //Selector
+                    errorParseo = false;
                     if (haySelector)
                     {
                         // The Selector section fills ComboBoxes and NumericUpDowns on both
@@ -1018,14 +1023,7 @@ namespace Configurador_Valralin
                             if (!errorParseo)
                                 AgregarLog(Textos[114] + "\n", Color.Black);
                         }
-                        // errorParseo is cleared after the selector block, so the TeleSeñal
-                        // success line below does not reflect selector errors.
-                        errorParseo = false;
                     }
-
-                    // The TeleSeñal success line is written only if its block set no error.
-                    if(!errorParseo && hay_TeleSeñal)
-                        AgregarLog(Textos[100] + "\n", Color.Black);
 
                     // 120 is reached after twelve input changes of 10 each. The view is then
                     // refreshed once more and the bar reset, while any other value leaves the bar

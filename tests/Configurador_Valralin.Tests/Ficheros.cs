@@ -111,8 +111,8 @@ namespace Configurador_Valralin.Tests
 		public void CargarAplicaLoValidoYAvisaDeLoDemas()
 		{
 			string fichero = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ini");
-			// Sin más secciones, con un valor fuera de rango, un número de alarma de tres cifras y un nombre solo
-			File.WriteAllText(fichero, "[Tiempos]\r\n05. Otro texto=42\r\n15. Fuera=10000\r\n[Alarmas]\r\n104. X---Y=Aviso\r\n[Programables]\r\n1=NUEVO\r\n");
+			// Sin más secciones, con un valor fuera de rango, un número de alarma de tres cifras, un indicador de una cifra y un nombre solo
+			File.WriteAllText(fichero, "[Tiempos]\r\n05. Otro texto=42\r\n15. Fuera=10000\r\n[Alarmas]\r\n104. X---Y=Aviso\r\n[PnAnunc]\r\n5=Nada\r\n[Programables]\r\n1=NUEVO\r\n");
 			using (Placa placa = new Placa(Ini))
 				Ui.Run(() =>
 				{
@@ -124,6 +124,7 @@ namespace Configurador_Valralin.Tests
 					Assert.Equal(new object[] { 42m, 3m, "Aviso", "NUEVO" }, new object[] { Valor(f, "tiempos5"), Valor(f, "tiempos15"), Valor(f, "alarma104"), f.nomProg[0] });
 					string log = Programa.Log(f);
 					Assert.Contains(f.Textos[0] + "10000" + f.Textos[1] + "15", log);
+					Assert.Contains(f.Textos[7] + "Nada" + f.Textos[8] + "5" + f.TxtAmpl16[11], log);
 					Assert.DoesNotContain(f.Textos[5], log);
 					Assert.Contains(f.Textos[13], log);
 					// Se escribe lo cargado; los nombres que faltan no se escriben

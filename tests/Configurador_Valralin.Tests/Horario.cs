@@ -8,9 +8,12 @@ namespace Configurador_Valralin.Tests
 {
 	public class Horario
 	{
-		// Abre el diálogo de un rango con la acción dada, lo rellena y pulsa su botón
-		static void Dialogo(Action abrir, int hD, int mD, int hH, int mH, string modo = "rb_Auto", string boton = "btn_Aceptar")
+		// Abre el diálogo de un rango con la acción dada, lo rellena y pulsa su botón; si el diálogo
+		// sigue abierto, lo cancela y devuelve true
+		static bool Dialogo(Action abrir, int hD, int mD, int hH, int mH, string modo = "rb_Auto", string boton = "btn_Aceptar")
 		{
+			bool abierto = false;
+			Timer sigue = null;
 			Timer t = Ui.AlAbrirse(x => x is FRangos, d =>
 			{
 				Priv.Campo<NumericUpDown>(d, "nm_HD").Value = hD;
@@ -19,16 +22,22 @@ namespace Configurador_Valralin.Tests
 				Priv.Campo<NumericUpDown>(d, "nm_MH").Value = mH;
 				Priv.Campo<RadioButton>(d, modo).Checked = true;
 				// Fuera del Tick, para que el aviso del diálogo no quede dentro del temporizador
-				d.BeginInvoke((Action)Priv.Campo<Button>(d, boton).PerformClick);
+				d.BeginInvoke((Action)(() =>
+				{
+					Priv.Campo<Button>(d, boton).PerformClick();
+					sigue = Ui.AlAbrirse(x => x == d && x.Visible, x => { abierto = true; Priv.Campo<Button>(x, "btn_CancBorr").PerformClick(); });
+				}));
 			});
 			Ui.Mensajes.Clear();
 			abrir();
 			t.Dispose();
+			sigue?.Dispose();
+			return abierto;
 		}
 
-		static void Anadir(PPal f, string boton, int hD, int mD, int hH, int mH, string modo = "rb_Auto", string accion = "btn_Aceptar")
+		static bool Anadir(PPal f, string boton, int hD, int mD, int hH, int mH, string modo = "rb_Auto", string accion = "btn_Aceptar")
 		{
-			Dialogo(() => Priv.Llamar(f, "button5_Click_1", Priv.Campo<Button>(f, boton), EventArgs.Empty), hD, mD, hH, mH, modo, accion);
+			return Dialogo(() => Priv.Llamar(f, "button5_Click_1", Priv.Campo<Button>(f, boton), EventArgs.Empty), hD, mD, hH, mH, modo, accion);
 		}
 
 		// Los rangos como "día.hueco modo desde-hasta rectángulo", ordenados
@@ -62,6 +71,16 @@ namespace Configurador_Valralin.Tests
 					Priv.Pulsar(f, "btn_LeerRTC_Click");
 					Assert.True(Ui.Esperar(() => hora.Text == "07" && min.Text == "45", 3000));
 					Assert.Contains(placa.Lineas, l => l.StartsWith("<- 0500" + nodo.ToString("X2") + "09 [01 ") && l.Contains(" 07 2D 00]   escritura del reloj"));
+					// Una hora vacía o fuera de 0..23 se avisa y no se escribe
+					placa.Limpiar();
+					Ui.Mensajes.Clear();
+					hora.Text = "24";
+					Priv.Pulsar(f, "btn_EscrRTC_Click");
+					hora.Text = "";
+					Priv.Pulsar(f, "btn_EscrRTC_Click");
+					Ui.Pausa(300);
+					Assert.Equal(2, Ui.Mensajes.Count(m => m.Contains(f.Textos[58])));
+					Assert.DoesNotContain(placa.Lineas, l => l.Contains("escritura del reloj"));
 					Programa.Cerrar(f);
 				});
 		}
@@ -110,8 +129,8 @@ namespace Configurador_Valralin.Tests
 				Ui.Run(() =>
 				{
 					PPal f = Programa.Abrir();
-					// Inicio después del final, o cancelar: no se añade nada
-					Anadir(f, "btn_NuevoLunes", 9, 0, 8, 0);
+					// Inicio después del final: se avisa y el diálogo sigue abierto; cancelar no añade nada
+					Assert.True(Anadir(f, "btn_NuevoLunes", 9, 0, 8, 0));
 					Assert.Contains(Ui.Mensajes, m => m.Contains("La hora inicial tiene que ser menor"));
 					Anadir(f, "btn_NuevoLunes", 8, 0, 9, 0, "rb_Auto", "btn_CancBorr");
 					Assert.Empty(f.rectanguls);

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -14,12 +15,21 @@ namespace Configurador_Valralin.Tests
 		[Fact]
 		public void LosTextosYLaListaVienenDeLaBase()
 		{
+			string bd = Path.Combine(Application.StartupPath, "ValralinTextos.mdb");
 			using (Placa placa = new Placa(Modulos))
 				Ui.Run(() =>
 				{
 					PPal f = Programa.Abrir();
-					Assert.Equal(new object[] { "Castellano", "English" }, Priv.Campo<ComboBox>(f, "cb_Idiomas").Items.Cast<object>().ToArray());
-					f.cargarIdioma("English");
+					object[] idiomas = { "Castellano", "English" }, modos = Priv.Campo<ComboBox>(f, "Sincr8").Items.Cast<object>().ToArray();
+					Assert.Equal(idiomas, Priv.Campo<ComboBox>(f, "cb_Idiomas").Items.Cast<object>().ToArray());
+					// Una fila de la base para el combo de idiomas no cambia ni ese combo ni otro
+					using (Process p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + bd + "\" \"INSERT INTO Enlace VALUES ('cb_Idiomas', 'Castellano@/English@/'); " +
+						"INSERT INTO English VALUES ('Castellano@/English@/', 'Idiomas@/');\"") { UseShellExecute = false }))
+						p.WaitForExit();
+					try { f.cargarIdioma("English"); }
+					finally { File.Copy(Path.Combine(Ui.Carpeta, "ValralinTextos.mdb"), bd, true); }
+					Assert.Equal(idiomas, Priv.Campo<ComboBox>(f, "cb_Idiomas").Items.Cast<object>().ToArray());
+					Assert.Equal(modos, Priv.Campo<ComboBox>(f, "Sincr8").Items.Cast<object>().ToArray());
 					Assert.Equal("Valralin Configurator", f.Text);
 					Assert.Equal("Options", Priv.Campo<TabPage>(f, "tb_Opciones").Text);
 					Assert.Equal("Restart the application for the changes to take effect", f.Textos[102]);

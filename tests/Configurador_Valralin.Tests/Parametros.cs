@@ -198,11 +198,22 @@ namespace Configurador_Valralin.Tests
 					Assert.Equal("2", puntos.Text);
 					Assert.Equal("3", Priv.Campo<ComboBox>(f, "cb_NPuntosP").Text);
 					Assert.Equal(new[] { 15m, 5m, 90m }, new[] { "temp2", "pres3", "respres3" }.Select(n => Valor(f, n)));
-					// Con un solo punto no hay curva que trazar
+					// Las gráficas se dibujan sin error con un solo punto, con la temperatura máxima en 0
+					// y con todas las resistencias de presión iguales
+					List<Exception> errores = new List<Exception>();
+					ThreadExceptionEventHandler error = (s, e) => errores.Add(e.Exception);
+					Application.ThreadException += error;
 					puntos.SelectedIndex = 1;
 					grafica.Refresh();
-					Ui.Pausa(200);
-					Assert.False(f.IsDisposed);
+					puntos.SelectedIndex = 2;
+					Priv.Campo<NumericUpDown>(f, "temp2").Value = 0;
+					foreach (string n in new[] { "respres1", "respres2", "respres3" })
+						Priv.Campo<NumericUpDown>(f, n).Value = 0;
+					grafica.Refresh();
+					Priv.Campo<TabControl>(f, "tbC_Sensores").SelectedTab = Priv.Campo<TabPage>(f, "tb_CurvaPres");
+					Priv.Campo<Panel>(f, "pn_GraphPres").Refresh();
+					Application.ThreadException -= error;
+					Assert.Empty(errores);
 					Programa.Cerrar(f);
 				});
 		}
