@@ -393,7 +393,16 @@ namespace Configurador_Valralin
             query = new OleDbCommand("SELECT Enlace.NombreComp," + idioma + ".Traduccion FROM Enlace," + idioma + " WHERE Enlace.Original = " + idioma + ".Original", conn);
             query.CommandType = CommandType.Text;
             conn.Open();
-            dataReader = query.ExecuteReader();
+            try
+            {
+                dataReader = query.ExecuteReader();
+            }
+            catch (OleDbException)
+            {
+                // Sin tabla para ese idioma se cierra la conexión y se queda el actual
+                conn.Close();
+                return;
+            }
             while (dataReader.Read())
             {
                 // si es el combo de idioma paso el siguiente: sus elementos son los nombres de
