@@ -596,14 +596,14 @@ namespace Configurador_Valralin
                 try
                 {
                     // Each character of the password is turned into its digit by subtracting '0',
-                    // so "1234" becomes bytes 1,2,3,4. A non-digit character is not rejected here:
-                    // a letter such as 'A' gives 17 and is sent as is. Only a password shorter
-                    // than four characters throws, which lands in the catch. Characters past the
-                    // fourth are ignored.
+                    // so "1234" becomes bytes 1,2,3,4. A password that is not four digits
+                    // (shorter, longer or with another character) lands in the catch.
                     pass[0] = (byte)(passEntry[0] - '0');
                     pass[1] = (byte)(passEntry[1] - '0');
                     pass[2] = (byte)(passEntry[2] - '0');
                     pass[3] = (byte)(passEntry[3] - '0');
+                    if (passEntry.Length != 4 || pass[0] > 9 || pass[1] > 9 || pass[2] > 9 || pass[3] > 9)
+                        throw new FormatException();
                 }
                 catch (Exception)
                 {
