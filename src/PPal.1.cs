@@ -47,7 +47,7 @@ namespace Configurador_Valralin
 		public byte NPuntosTemp, NPuntosPres;
 		public int PLeidosTemp, PLeidosPres;
 		int maxX, maxY, maxXP, maxYP;
-		int ValRelX, ValRelY, ValRelXP, ValRelYP;
+		int ValRelX, ValRelXP, ValRelYP;
 
 		// Estado de la pantalla y de las respuestas de la placa
 		public bool ResetCheck;

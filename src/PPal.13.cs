@@ -549,24 +549,15 @@ namespace Configurador_Valralin
 
                     if (maxY > minY)
                     {
-                        div = maxY - vPuntos[i].Y;
-                        relacion = (float)((float)minY / ((float)maxY - (float)minY));
-                        relacion = relacion * div;
-                        ValRelY = Convert.ToInt32(vPuntos[i].Y - relacion);
-
                         // The arithmetic is integer, so the fraction is truncated. An axis whose
                         // values are all equal has no range: its points sit at the origin, 35 px.
-                        // Y is scaled by its range, as ValRelY / maxY has no value when maxY is 0.
+                        // Y is scaled by its range directly, since a scaling through maxY has no
+                        // value when maxY is 0.
                         vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
                         vPuntosG[i].Y = pn_GraphTemp.Height - ((vPuntos[i].Y - minY) * 260 / (maxY - minY) + 35);
                     }
                     else
                     {
-                        div = maxY - vPuntos[i].Y;
-                        relacion = (float)((float)minY / (1));
-                        relacion = relacion * div;
-                        ValRelY = Convert.ToInt32(vPuntos[i].Y - relacion);
-
                         vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
                         vPuntosG[i].Y = pn_GraphTemp.Height - 35;
                     }
@@ -922,11 +913,6 @@ namespace Configurador_Valralin
                     }
                     else
                     {
-                        div = maxYP - vPuntos[i].Y;
-                        relacion = (float)((float)minYP / (1));
-                        relacion = relacion * div;
-                        ValRelYP = Convert.ToInt32(vPuntos[i].Y - relacion);
-
                         vPuntosG[i].X = (maxXP > minXP) ? ValRelXP * 430 / maxXP + 35 : 35;
                         vPuntosG[i].Y = pn_GraphPres.Height - 35;
                     }
