@@ -15,8 +15,8 @@ namespace Configurador_Valralin
         {
             // config.ini sits next to the executable. Its [Dirs] Config value becomes the folder
             // the save dialog opens in.
-            IniStructure structure = IniStructure.ReadIni(Application.StartupPath + "\\config.ini");
-            this.saveFileDialog1.InitialDirectory = structure.GetValue("Dirs", "Config");
+            IniStructure iniData = IniStructure.ReadIni(Application.StartupPath + "\\config.ini");
+            this.saveFileDialog1.InitialDirectory = iniData.GetValue("Dirs", "Config");
             this.saveFileDialog1.Filter = "ini files (*.ini)|*.ini";
             this.saveFileDialog1.FilterIndex = 2;
             this.saveFileDialog1.RestoreDirectory = false;
@@ -39,14 +39,14 @@ namespace Configurador_Valralin
                     // written. The stored path is everything up to and including the last
                     // separator (\ or /). For example, "C:\cfg\123.ini" stores "C:\cfg\". This is saved
                     // even if writing the device file later fails.
-                    structure.ModifyValue("Dirs", "Config", this.saveFileDialog1.FileName.Substring(0, this.saveFileDialog1.FileName.LastIndexOfAny(@"\/".ToCharArray()) + 1));
-                    IniStructure.WriteIni(structure, Application.StartupPath + "\\config.ini");
+                    iniData.ModifyValue("Dirs", "Config", this.saveFileDialog1.FileName.Substring(0, this.saveFileDialog1.FileName.LastIndexOfAny(@"\/".ToCharArray()) + 1));
+                    IniStructure.WriteIni(iniData, Application.StartupPath + "\\config.ini");
                     // Each category is added before its values are added to it.
                     iniStructure.AddCategory("Tiempos");
                     int num = 0;
-                    foreach (Control control in this.tb_Tiempos.Controls)
+                    foreach (Control campo in this.tb_Tiempos.Controls)
                     {
-                        if (control is NumericUpDown)
+                        if (campo is NumericUpDown)
                         {
                             // The index restarts for every control, because each control is tested
                             // against every index. At most one index can match its name.
@@ -62,16 +62,14 @@ namespace Configurador_Valralin
                                     // zero, it is enabled, and its background is not black. A null
                                     // Tag converts to 0, so the field is skipped. A Tag above 255
                                     // or one that is not numeric throws and ends the whole save.
-                                    if (((control.Name == ("tiempos" + num)) && (Convert.ToByte(control.Tag) > 0)) && (control.Enabled && (control.BackColor != Color.Black)))
+                                    if (((campo.Name == ("tiempos" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                     {
                                         // Every label that falls inside the position window adds
                                         // its own entry, so one field can write several keys.
-                                        foreach (Control control2 in this.tb_Tiempos.Controls)
+                                        foreach (Control etiqueta in this.tb_Tiempos.Controls)
                                         {
-                                            if (control2 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control2.Location.X;
-                                                Point point = control.Location;
                                                 // A label belongs to this field when its left edge
                                                 // lies between 330 and 230 pixels left of the
                                                 // field's left edge and its top is within 30 pixels
@@ -81,7 +79,7 @@ namespace Configurador_Valralin
                                                 // INI key. Moving either control on the form changes
                                                 // which label is found, so the key can change or
                                                 // vanish.
-                                                if (((x > (point.X - 330)) && (control2.Location.X < (control.Location.X - 230))) && ((control2.Location.Y > (control.Location.Y - 30)) && (control2.Location.Y < (control.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     // Keys for fields numbered 0 to 9 get a leading "0"
                                                     // in front of the label text. Fields from 10 up use
@@ -90,11 +88,11 @@ namespace Configurador_Valralin
                                                     // number.
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Tiempos", "0" + control2.Text, ((NumericUpDown)control).Value.ToString());
+                                                        iniStructure.AddValue("Tiempos", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Tiempos", control2.Text, ((NumericUpDown)control).Value.ToString());
+                                                        iniStructure.AddValue("Tiempos", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -107,23 +105,21 @@ namespace Configurador_Valralin
                             {
                                 while (num < 0x1a)
                                 {
-                                    if (((control.Name == ("tiempos" + num)) && (Convert.ToByte(control.Tag) > 0)) && (control.Enabled && (control.BackColor != Color.Black)))
+                                    if (((campo.Name == ("tiempos" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                     {
-                                        foreach (Control control3 in this.tb_Tiempos.Controls)
+                                        foreach (Control etiqueta in this.tb_Tiempos.Controls)
                                         {
-                                            if (control3 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control3.Location.X;
-                                                Point point = control.Location;
-                                                if (((x > (point.X - 330)) && (control3.Location.X < (control.Location.X - 230))) && ((control3.Location.Y > (control.Location.Y - 30)) && (control3.Location.Y < (control.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Tiempos", "0" + control3.Text, ((NumericUpDown)control).Value.ToString());
+                                                        iniStructure.AddValue("Tiempos", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Tiempos", control3.Text, ((NumericUpDown)control).Value.ToString());
+                                                        iniStructure.AddValue("Tiempos", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -139,38 +135,35 @@ namespace Configurador_Valralin
                     // file is written.
                     if (this.progressBar1.Value <= 0x67)
                     {
-                        ProgressBar bar = this.progressBar1;
                         // 0x11 is 17 and 0x67 is 103.
-                        bar.Value += 0x11;
+                        this.progressBar1.Value += 0x11;
                     }
                     iniStructure.AddCategory("Medidas");
-                    foreach (Control control4 in this.tb_Medidas.Controls)
+                    foreach (Control control in this.tb_Medidas.Controls)
                     {
-                        if (control4 is MaskedTextBox)
+                        if (control is MaskedTextBox)
                         {
                             num = 0;
                             // Measurement fields mTb_Medidas0 to mTb_Medidas16 are checked.
                             while (num < 0x11)
                             {
-                                if (((control4.Name == ("mTb_Medidas" + num)) && (Convert.ToByte(control4.Tag) > 0)) && (control4.Enabled && (control4.BackColor != Color.Black)))
+                                if (((control.Name == ("mTb_Medidas" + num)) && (Convert.ToByte(control.Tag) > 0)) && (control.Enabled && (control.BackColor != Color.Black)))
                                 {
-                                    foreach (Control control5 in this.tb_Medidas.Controls)
+                                    foreach (Control etiqueta in this.tb_Medidas.Controls)
                                     {
-                                        if (control5 is Label)
+                                        if (etiqueta is Label)
                                         {
-                                            int x = control5.Location.X;
-                                            Point point = control4.Location;
                                             // Unlike timers, the label must also be enabled and
                                             // not black-backed for its text to be used as the key.
-                                            if (((x > (point.X - 330)) && (control5.Location.X < (control4.Location.X - 230))) && ((control5.Location.Y > (control4.Location.Y - 30)) && ((control5.Location.Y < (control4.Location.Y + 30)) && (control5.Enabled && (control5.BackColor != Color.Black)))))
+                                            if (((etiqueta.Location.X > (control.Location.X - 330)) && (etiqueta.Location.X < (control.Location.X - 230))) && ((etiqueta.Location.Y > (control.Location.Y - 30)) && ((etiqueta.Location.Y < (control.Location.Y + 30)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                             {
                                                 if ((num >= 0) && (num < 10))
                                                 {
-                                                    iniStructure.AddValue("Medidas", "0" + control5.Text, control4.Text);
+                                                    iniStructure.AddValue("Medidas", "0" + etiqueta.Text, control.Text);
                                                 }
                                                 else
                                                 {
-                                                    iniStructure.AddValue("Medidas", control5.Text, control4.Text);
+                                                    iniStructure.AddValue("Medidas", etiqueta.Text, control.Text);
                                                 }
                                             }
                                         }
@@ -182,34 +175,32 @@ namespace Configurador_Valralin
                         // Measurement fields inside group boxes are searched too. Their labels are
                         // looked up only within the same group box, because control positions are
                         // relative to their parent.
-                        if (control4 is GroupBox)
+                        if (control is GroupBox)
                         {
-                            foreach (Control control6 in control4.Controls)
+                            foreach (Control campo in control.Controls)
                             {
-                                if (control6 is MaskedTextBox)
+                                if (campo is MaskedTextBox)
                                 {
                                     num = 0;
                                     while (num < 0x11)
                                     {
                                         // The Enabled and black-background tests appear twice. The
                                         // result is the same as testing them once.
-                                        if (((((control6.Name == ("mTb_Medidas" + num)) && (Convert.ToByte(control6.Tag) > 0)) && (control6.Enabled && (control6.BackColor != Color.Black))) && control6.Enabled) && (control6.BackColor != Color.Black))
+                                        if (((((campo.Name == ("mTb_Medidas" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black))) && campo.Enabled) && (campo.BackColor != Color.Black))
                                         {
-                                            foreach (Control control7 in control4.Controls)
+                                            foreach (Control etiqueta in control.Controls)
                                             {
-                                                if (control7 is Label)
+                                                if (etiqueta is Label)
                                                 {
-                                                    int x = control7.Location.X;
-                                                    Point point = control6.Location;
-                                                    if (((x > (point.X - 330)) && (control7.Location.X < (control6.Location.X - 230))) && ((control7.Location.Y > (control6.Location.Y - 30)) && ((control7.Location.Y < (control6.Location.Y + 30)) && (control7.Enabled && (control7.BackColor != Color.Black)))))
+                                                    if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && ((etiqueta.Location.Y < (campo.Location.Y + 30)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                     {
                                                         if ((num >= 0) && (num < 10))
                                                         {
-                                                            iniStructure.AddValue("Medidas", "0" + control7.Text, control6.Text);
+                                                            iniStructure.AddValue("Medidas", "0" + etiqueta.Text, campo.Text);
                                                         }
                                                         else
                                                         {
-                                                            iniStructure.AddValue("Medidas", control7.Text, control6.Text);
+                                                            iniStructure.AddValue("Medidas", etiqueta.Text, campo.Text);
                                                         }
                                                     }
                                                 }
@@ -223,40 +214,37 @@ namespace Configurador_Valralin
                     }
                     if (this.progressBar1.Value <= 0x67)
                     {
-                        ProgressBar bar2 = this.progressBar1;
-                        bar2.Value += 0x11;
+                        this.progressBar1.Value += 0x11;
                     }
                     iniStructure.AddCategory("Regulaciones");
-                    foreach (Control control8 in this.tb_Regulaciones.Controls)
+                    foreach (Control campo in this.tb_Regulaciones.Controls)
                     {
-                        if (control8 is ComboBox)
+                        if (campo is ComboBox)
                         {
                             num = 0;
                             // Regulation fields regul0 to regul30 are checked, for both combo
                             // boxes and masked text boxes.
                             while (num < 0x1f)
                             {
-                                if ((((control8.Name == ("regul" + num)) && (Convert.ToByte(control8.Tag) > 0)) && control8.Enabled) && (control8.BackColor != Color.Black))
+                                if ((((campo.Name == ("regul" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                 {
-                                    foreach (Control control9 in this.tb_Regulaciones.Controls)
+                                    foreach (Control etiqueta in this.tb_Regulaciones.Controls)
                                     {
-                                        if (control9 is Label)
+                                        if (etiqueta is Label)
                                         {
-                                            int x = control9.Location.X;
-                                            Point point = control8.Location;
                                             // Regulation labels sit further left than those in
                                             // other sections. The label X must be between 400 and
                                             // 300 pixels left of the field. For example, a field
                                             // at X 600 takes a label whose X is from 201 to 299.
-                                            if (((x > (point.X - 400)) && (control9.Location.X < (control8.Location.X - 300))) && ((control9.Location.Y > (control8.Location.Y - 30)) && (control9.Location.Y < (control8.Location.Y + 30))))
+                                            if (((etiqueta.Location.X > (campo.Location.X - 400)) && (etiqueta.Location.X < (campo.Location.X - 300))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                             {
                                                 if ((num >= 0) && (num < 10))
                                                 {
-                                                    iniStructure.AddValue("Regulaciones", "0" + control9.Text, ((ComboBox)control8).Text);
+                                                    iniStructure.AddValue("Regulaciones", "0" + etiqueta.Text, ((ComboBox)campo).Text);
                                                 }
                                                 else
                                                 {
-                                                    iniStructure.AddValue("Regulaciones", control9.Text, ((ComboBox)control8).Text);
+                                                    iniStructure.AddValue("Regulaciones", etiqueta.Text, ((ComboBox)campo).Text);
                                                 }
                                             }
                                         }
@@ -265,28 +253,26 @@ namespace Configurador_Valralin
                                 num++;
                             }
                         }
-                        if (control8 is MaskedTextBox)
+                        if (campo is MaskedTextBox)
                         {
                             num = 0;
                             while (num < 0x1f)
                             {
-                                if ((((control8.Name == ("regul" + num)) && (Convert.ToByte(control8.Tag) > 0)) && control8.Enabled) && (control8.BackColor != Color.Black))
+                                if ((((campo.Name == ("regul" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                 {
-                                    foreach (Control control10 in this.tb_Regulaciones.Controls)
+                                    foreach (Control etiqueta in this.tb_Regulaciones.Controls)
                                     {
-                                        if (control10 is Label)
+                                        if (etiqueta is Label)
                                         {
-                                            int x = control10.Location.X;
-                                            Point point = control8.Location;
-                                            if (((x > (point.X - 400)) && (control10.Location.X < (control8.Location.X - 300))) && ((control10.Location.Y > (control8.Location.Y - 30)) && (control10.Location.Y < (control8.Location.Y + 30))))
+                                            if (((etiqueta.Location.X > (campo.Location.X - 400)) && (etiqueta.Location.X < (campo.Location.X - 300))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                             {
                                                 if ((num >= 0) && (num < 10))
                                                 {
-                                                    iniStructure.AddValue("Regulaciones", "0" + control10.Text, ((MaskedTextBox)control8).Text);
+                                                    iniStructure.AddValue("Regulaciones", "0" + etiqueta.Text, ((MaskedTextBox)campo).Text);
                                                 }
                                                 else
                                                 {
-                                                    iniStructure.AddValue("Regulaciones", control10.Text, ((MaskedTextBox)control8).Text);
+                                                    iniStructure.AddValue("Regulaciones", etiqueta.Text, ((MaskedTextBox)campo).Text);
                                                 }
                                             }
                                         }
@@ -298,40 +284,37 @@ namespace Configurador_Valralin
                     }
                     if (this.progressBar1.Value <= 0x67)
                     {
-                        ProgressBar bar3 = this.progressBar1;
-                        bar3.Value += 0x11;
+                        this.progressBar1.Value += 0x11;
                     }
                     iniStructure.AddCategory("Umbrales");
                     // Threshold numbering starts at 1. With a second-zero flag set, umbrales1 to
                     // umbrales35 are checked. Otherwise umbrales1 to umbrales30 are checked.
                     if (this.hay_nparam2z || this.hay_nparam2ZConm)
                     {
-                        foreach (Control control11 in this.tb_Umbrales.Controls)
+                        foreach (Control campo in this.tb_Umbrales.Controls)
                         {
-                            if (control11 is ComboBox)
+                            if (campo is ComboBox)
                             {
                                 num = 1;
                                 while (num < 0x24)
                                 {
-                                    if ((((control11.Name == ("umbrales" + num)) && (Convert.ToByte(control11.Tag) > 0)) && control11.Enabled) && (control11.BackColor != Color.Black))
+                                    if ((((campo.Name == ("umbrales" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                     {
-                                        foreach (Control control12 in this.tb_Umbrales.Controls)
+                                        foreach (Control etiqueta in this.tb_Umbrales.Controls)
                                         {
-                                            if (control12 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control12.Location.X;
-                                                Point point = control11.Location;
-                                                if (((x > (point.X - 330)) && (control12.Location.X < (control11.Location.X - 230))) && ((control12.Location.Y > (control11.Location.Y - 30)) && (control12.Location.Y < (control11.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     // Because the index starts at 1, only umbrales1 to
                                                     // umbrales9 get the "0" prefix.
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Umbrales", "0" + control12.Text, ((ComboBox)control11).Text);
+                                                        iniStructure.AddValue("Umbrales", "0" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Umbrales", control12.Text, ((ComboBox)control11).Text);
+                                                        iniStructure.AddValue("Umbrales", etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                 }
                                             }
@@ -340,28 +323,26 @@ namespace Configurador_Valralin
                                     num++;
                                 }
                             }
-                            if (control11 is NumericUpDown)
+                            if (campo is NumericUpDown)
                             {
                                 num = 1;
                                 while (num < 0x24)
                                 {
-                                    if ((((control11.Name == ("umbrales" + num)) && (Convert.ToByte(control11.Tag) > 0)) && control11.Enabled) && (control11.BackColor != Color.Black))
+                                    if ((((campo.Name == ("umbrales" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                     {
-                                        foreach (Control control13 in this.tb_Umbrales.Controls)
+                                        foreach (Control etiqueta in this.tb_Umbrales.Controls)
                                         {
-                                            if (control13 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control13.Location.X;
-                                                Point point = control11.Location;
-                                                if (((x > (point.X - 330)) && (control13.Location.X < (control11.Location.X - 230))) && ((control13.Location.Y > (control11.Location.Y - 30)) && (control13.Location.Y < (control11.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Umbrales", "0" + control13.Text, ((NumericUpDown)control11).Value.ToString());
+                                                        iniStructure.AddValue("Umbrales", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Umbrales", control13.Text, ((NumericUpDown)control11).Value.ToString());
+                                                        iniStructure.AddValue("Umbrales", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -374,30 +355,28 @@ namespace Configurador_Valralin
                     }
                     else
                     {
-                        foreach (Control control14 in this.tb_Umbrales.Controls)
+                        foreach (Control campo in this.tb_Umbrales.Controls)
                         {
-                            if (control14 is ComboBox)
+                            if (campo is ComboBox)
                             {
                                 num = 1;
                                 while (num < 0x1f)
                                 {
-                                    if ((((control14.Name == ("umbrales" + num)) && (Convert.ToByte(control14.Tag) > 0)) && control14.Enabled) && (control14.BackColor != Color.Black))
+                                    if ((((campo.Name == ("umbrales" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                     {
-                                        foreach (Control control15 in this.tb_Umbrales.Controls)
+                                        foreach (Control etiqueta in this.tb_Umbrales.Controls)
                                         {
-                                            if (control15 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control15.Location.X;
-                                                Point point = control14.Location;
-                                                if (((x > (point.X - 330)) && (control15.Location.X < (control14.Location.X - 230))) && ((control15.Location.Y > (control14.Location.Y - 30)) && (control15.Location.Y < (control14.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Umbrales", "0" + control15.Text, ((ComboBox)control14).Text);
+                                                        iniStructure.AddValue("Umbrales", "0" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Umbrales", control15.Text, ((ComboBox)control14).Text);
+                                                        iniStructure.AddValue("Umbrales", etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                 }
                                             }
@@ -406,28 +385,26 @@ namespace Configurador_Valralin
                                     num++;
                                 }
                             }
-                            if (control14 is NumericUpDown)
+                            if (campo is NumericUpDown)
                             {
                                 num = 1;
                                 while (num < 0x1f)
                                 {
-                                    if ((((control14.Name == ("umbrales" + num)) && (Convert.ToByte(control14.Tag) > 0)) && control14.Enabled) && (control14.BackColor != Color.Black))
+                                    if ((((campo.Name == ("umbrales" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                     {
-                                        foreach (Control control16 in this.tb_Umbrales.Controls)
+                                        foreach (Control etiqueta in this.tb_Umbrales.Controls)
                                         {
-                                            if (control16 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control16.Location.X;
-                                                Point point = control14.Location;
-                                                if (((x > (point.X - 330)) && (control16.Location.X < (control14.Location.X - 230))) && ((control16.Location.Y > (control14.Location.Y - 30)) && (control16.Location.Y < (control14.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Umbrales", "0" + control16.Text, ((NumericUpDown)control14).Value.ToString());
+                                                        iniStructure.AddValue("Umbrales", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Umbrales", control16.Text, ((NumericUpDown)control14).Value.ToString());
+                                                        iniStructure.AddValue("Umbrales", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -440,17 +417,16 @@ namespace Configurador_Valralin
                     }
                     if (this.progressBar1.Value <= 0x67)
                     {
-                        ProgressBar bar4 = this.progressBar1;
-                        bar4.Value += 0x11;
+                        this.progressBar1.Value += 0x11;
                     }
                     iniStructure.AddCategory("Ent/Sal");
-                    foreach (Control control17 in this.tb_ES.Controls)
+                    foreach (Control grupo in this.tb_ES.Controls)
                     {
-                        if (control17 is GroupBox)
+                        if (grupo is GroupBox)
                         {
-                            foreach (Control control18 in control17.Controls)
+                            foreach (Control campo in grupo.Controls)
                             {
-                                if (control18 is ComboBox)
+                                if (campo is ComboBox)
                                 {
                                     // Inputs and outputs use a different key shape: a two-digit
                                     // index, a period and the label text. For example, index 3
@@ -463,26 +439,24 @@ namespace Configurador_Valralin
                                         // one, only EntSal0 to EntSal15 are saved.
                                         while (num < 0x12)
                                         {
-                                            if ((((control18.Name == ("EntSal" + num)) && (Convert.ToByte(control18.Tag) > 0)) && control18.Enabled) && (control18.BackColor != Color.Black))
+                                            if ((((campo.Name == ("EntSal" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                             {
-                                                foreach (Control control19 in control17.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control19 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control19.Location.X;
-                                                        Point point = control18.Location;
                                                         // In this section the label must lie less than 85
                                                         // pixels to the left of the field. Its top must be
                                                         // within 40 pixels above or below the field.
-                                                        if (((x > (point.X - 0x55)) && (control19.Location.X < control18.Location.X)) && ((control19.Location.Y > (control18.Location.Y - 40)) && ((control19.Location.Y < (control18.Location.Y + 40)) && (control19.Enabled && (control19.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x55)) && (etiqueta.Location.X < campo.Location.X)) && ((etiqueta.Location.Y > (campo.Location.Y - 40)) && ((etiqueta.Location.Y < (campo.Location.Y + 40)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + control19.Text, ((ComboBox)control18).Text);
+                                                                iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + control19.Text, ((ComboBox)control18).Text);
+                                                                iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -498,23 +472,21 @@ namespace Configurador_Valralin
                                             num = 0x16;
                                             while (num < 0x18)
                                             {
-                                                if ((((control18.Name == ("EntSal" + num)) && (control18.BackColor != Color.Black)) && ((Convert.ToByte(control18.Tag) > 0) && control18.Enabled)) && (control18.BackColor != Color.Black))
+                                                if ((((campo.Name == ("EntSal" + num)) && (campo.BackColor != Color.Black)) && ((Convert.ToByte(campo.Tag) > 0) && campo.Enabled)) && (campo.BackColor != Color.Black))
                                                 {
-                                                    foreach (Control control20 in control17.Controls)
+                                                    foreach (Control etiqueta in grupo.Controls)
                                                     {
-                                                        if (control20 is Label)
+                                                        if (etiqueta is Label)
                                                         {
-                                                            int x = control20.Location.X;
-                                                            Point point = control18.Location;
-                                                            if (((x > (point.X - 0x55)) && (control20.Location.X < control18.Location.X)) && ((control20.Location.Y > (control18.Location.Y - 40)) && ((control20.Location.Y < (control18.Location.Y + 40)) && (control20.Enabled && (control20.BackColor != Color.Black)))))
+                                                            if (((etiqueta.Location.X > (campo.Location.X - 0x55)) && (etiqueta.Location.X < campo.Location.X)) && ((etiqueta.Location.Y > (campo.Location.Y - 40)) && ((etiqueta.Location.Y < (campo.Location.Y + 40)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                             {
                                                                 if ((num >= 0) && (num < 10))
                                                                 {
-                                                                    iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + control20.Text, ((ComboBox)control18).Text);
+                                                                    iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                                 }
                                                                 else
                                                                 {
-                                                                    iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + control20.Text, ((ComboBox)control18).Text);
+                                                                    iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                                 }
                                                             }
                                                         }
@@ -531,23 +503,21 @@ namespace Configurador_Valralin
                                     num = 0;
                                     while (num < 0x10)
                                     {
-                                        if ((((control18.Name == ("EntSal" + num)) && (Convert.ToByte(control18.Tag) > 0)) && control18.Enabled) && (control18.BackColor != Color.Black))
+                                        if ((((campo.Name == ("EntSal" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                         {
-                                            foreach (Control control21 in control17.Controls)
+                                            foreach (Control etiqueta in grupo.Controls)
                                             {
-                                                if (control21 is Label)
+                                                if (etiqueta is Label)
                                                 {
-                                                    int x = control21.Location.X;
-                                                    Point point = control18.Location;
-                                                    if (((x > (point.X - 0x55)) && (control21.Location.X < control18.Location.X)) && ((control21.Location.Y > (control18.Location.Y - 40)) && ((control21.Location.Y < (control18.Location.Y + 40)) && (control21.Enabled && (control21.BackColor != Color.Black)))))
+                                                    if (((etiqueta.Location.X > (campo.Location.X - 0x55)) && (etiqueta.Location.X < campo.Location.X)) && ((etiqueta.Location.Y > (campo.Location.Y - 40)) && ((etiqueta.Location.Y < (campo.Location.Y + 40)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                     {
                                                         if ((num >= 0) && (num < 10))
                                                         {
-                                                            iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + control21.Text, ((ComboBox)control18).Text);
+                                                            iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                         }
                                                         else
                                                         {
-                                                            iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + control21.Text, ((ComboBox)control18).Text);
+                                                            iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                         }
                                                     }
                                                 }
@@ -560,23 +530,21 @@ namespace Configurador_Valralin
                                         num = 0x16;
                                         while (num < 0x18)
                                         {
-                                            if ((((control18.Name == ("EntSal" + num)) && (control18.BackColor != Color.Black)) && ((Convert.ToByte(control18.Tag) > 0) && control18.Enabled)) && (control18.BackColor != Color.Black))
+                                            if ((((campo.Name == ("EntSal" + num)) && (campo.BackColor != Color.Black)) && ((Convert.ToByte(campo.Tag) > 0) && campo.Enabled)) && (campo.BackColor != Color.Black))
                                             {
-                                                foreach (Control control22 in control17.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control22 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control22.Location.X;
-                                                        Point point = control18.Location;
-                                                        if (((x > (point.X - 0x55)) && (control22.Location.X < control18.Location.X)) && ((control22.Location.Y > (control18.Location.Y - 40)) && ((control22.Location.Y < (control18.Location.Y + 40)) && (control22.Enabled && (control22.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x55)) && (etiqueta.Location.X < campo.Location.X)) && ((etiqueta.Location.Y > (campo.Location.Y - 40)) && ((etiqueta.Location.Y < (campo.Location.Y + 40)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + control22.Text, ((ComboBox)control18).Text);
+                                                                iniStructure.AddValue("Ent/Sal", "0" + num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + control22.Text, ((ComboBox)control18).Text);
+                                                                iniStructure.AddValue("Ent/Sal", num.ToString() + ". " + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -591,8 +559,7 @@ namespace Configurador_Valralin
                     }
                     if (this.progressBar1.Value <= 0x67)
                     {
-                        ProgressBar bar5 = this.progressBar1;
-                        bar5.Value += 0x11;
+                        this.progressBar1.Value += 0x11;
                     }
                     // Remote signals are taken from a three-level tree instead of form controls.
                     // Each key is "root---child_NN", where NN is the zero-padded position of the
@@ -622,8 +589,7 @@ namespace Configurador_Valralin
                         }
                         if (this.progressBar1.Value <= 0x67)
                         {
-                            ProgressBar bar6 = this.progressBar1;
-                            bar6.Value += 0x11;
+                            this.progressBar1.Value += 0x11;
                         }
                     }
                     // Selector fields selector1 to selector14 are searched in both game group
@@ -631,32 +597,30 @@ namespace Configurador_Valralin
                     if (this.haySelector)
                     {
                         iniStructure.AddCategory("Selector");
-                        foreach (Control control23 in this.gb_Juego1.Controls)
+                        foreach (Control campo in this.gb_Juego1.Controls)
                         {
-                            if (control23 is ComboBox)
+                            if (campo is ComboBox)
                             {
                                 num = 1;
                                 while (num < 15)
                                 {
                                     // Selector fields are not filtered by background colour,
                                     // unlike most other sections.
-                                    if (((control23.Name == ("selector" + num)) && (Convert.ToByte(control23.Tag) > 0)) && control23.Enabled)
+                                    if (((campo.Name == ("selector" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled)
                                     {
-                                        foreach (Control control24 in this.gb_Juego1.Controls)
+                                        foreach (Control etiqueta in this.gb_Juego1.Controls)
                                         {
-                                            if (control24 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control24.Location.X;
-                                                Point point = control23.Location;
-                                                if (((x > (point.X - 330)) && (control24.Location.X < (control23.Location.X - 230))) && ((control24.Location.Y > (control23.Location.Y - 30)) && (control24.Location.Y < (control23.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Selector", "0" + control24.Text, ((ComboBox)control23).Text);
+                                                        iniStructure.AddValue("Selector", "0" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Selector", control24.Text, ((ComboBox)control23).Text);
+                                                        iniStructure.AddValue("Selector", etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                 }
                                             }
@@ -665,28 +629,26 @@ namespace Configurador_Valralin
                                     num++;
                                 }
                             }
-                            if (control23 is NumericUpDown)
+                            if (campo is NumericUpDown)
                             {
                                 num = 1;
                                 while (num < 15)
                                 {
-                                    if (((control23.Name == ("selector" + num)) && (Convert.ToByte(control23.Tag) > 0)) && control23.Enabled)
+                                    if (((campo.Name == ("selector" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled)
                                     {
-                                        foreach (Control control25 in this.gb_Juego1.Controls)
+                                        foreach (Control etiqueta in this.gb_Juego1.Controls)
                                         {
-                                            if (control25 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control25.Location.X;
-                                                Point point = control23.Location;
-                                                if (((x > (point.X - 330)) && (control25.Location.X < (control23.Location.X - 230))) && ((control25.Location.Y > (control23.Location.Y - 30)) && (control25.Location.Y < (control23.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Selector", "0" + control25.Text, ((NumericUpDown)control23).Value.ToString());
+                                                        iniStructure.AddValue("Selector", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Selector", control25.Text, ((NumericUpDown)control23).Value.ToString());
+                                                        iniStructure.AddValue("Selector", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -696,30 +658,28 @@ namespace Configurador_Valralin
                                 }
                             }
                         }
-                        foreach (Control control26 in this.gb_Juego2.Controls)
+                        foreach (Control campo in this.gb_Juego2.Controls)
                         {
-                            if (control26 is ComboBox)
+                            if (campo is ComboBox)
                             {
                                 num = 1;
                                 while (num < 15)
                                 {
-                                    if (((control26.Name == ("selector" + num)) && (Convert.ToByte(control26.Tag) > 0)) && control26.Enabled)
+                                    if (((campo.Name == ("selector" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled)
                                     {
-                                        foreach (Control control27 in this.gb_Juego2.Controls)
+                                        foreach (Control etiqueta in this.gb_Juego2.Controls)
                                         {
-                                            if (control27 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control27.Location.X;
-                                                Point point = control26.Location;
-                                                if (((x > (point.X - 330)) && (control27.Location.X < (control26.Location.X - 230))) && ((control27.Location.Y > (control26.Location.Y - 30)) && (control27.Location.Y < (control26.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Selector", "0" + control27.Text, ((ComboBox)control26).Text);
+                                                        iniStructure.AddValue("Selector", "0" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Selector", control27.Text, ((ComboBox)control26).Text);
+                                                        iniStructure.AddValue("Selector", etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                 }
                                             }
@@ -728,28 +688,26 @@ namespace Configurador_Valralin
                                     num++;
                                 }
                             }
-                            if (control26 is NumericUpDown)
+                            if (campo is NumericUpDown)
                             {
                                 num = 1;
                                 while (num < 15)
                                 {
-                                    if (((control26.Name == ("selector" + num)) && (Convert.ToByte(control26.Tag) > 0)) && control26.Enabled)
+                                    if (((campo.Name == ("selector" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled)
                                     {
-                                        foreach (Control control28 in this.gb_Juego2.Controls)
+                                        foreach (Control etiqueta in this.gb_Juego2.Controls)
                                         {
-                                            if (control28 is Label)
+                                            if (etiqueta is Label)
                                             {
-                                                int x = control28.Location.X;
-                                                Point point = control26.Location;
-                                                if (((x > (point.X - 330)) && (control28.Location.X < (control26.Location.X - 230))) && ((control28.Location.Y > (control26.Location.Y - 30)) && (control28.Location.Y < (control26.Location.Y + 30))))
+                                                if (((etiqueta.Location.X > (campo.Location.X - 330)) && (etiqueta.Location.X < (campo.Location.X - 230))) && ((etiqueta.Location.Y > (campo.Location.Y - 30)) && (etiqueta.Location.Y < (campo.Location.Y + 30))))
                                                 {
                                                     if ((num >= 0) && (num < 10))
                                                     {
-                                                        iniStructure.AddValue("Selector", "0" + control28.Text, ((NumericUpDown)control26).Value.ToString());
+                                                        iniStructure.AddValue("Selector", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Selector", control28.Text, ((NumericUpDown)control26).Value.ToString());
+                                                        iniStructure.AddValue("Selector", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -761,48 +719,45 @@ namespace Configurador_Valralin
                         }
                         if (this.progressBar1.Value <= 0x67)
                         {
-                            ProgressBar bar7 = this.progressBar1;
-                            bar7.Value += 0x11;
+                            this.progressBar1.Value += 0x11;
                         }
                     }
                     // Alarm keys are the two-digit index, a period, the group box caption, "---"
                     // and the label text. For example, alarm 7 in box "Motor" with label "Delay"
                     // gives "07. Motor---Delay".
                     iniStructure.AddCategory("Alarmas");
-                    foreach (Control control29 in this.tab_alarmas1.Controls)
+                    foreach (Control grupo in this.tab_alarmas1.Controls)
                     {
-                        if (control29 is GroupBox)
+                        if (grupo is GroupBox)
                         {
-                            foreach (Control control30 in control29.Controls)
+                            foreach (Control campo in grupo.Controls)
                             {
-                                if (control30 is NumericUpDown)
+                                if (campo is NumericUpDown)
                                 {
                                     num = 0;
                                     // Alarm fields alarma0 to alarma103 are searched in the first
                                     // two alarm tabs.
                                     while (num < 0x68)
                                     {
-                                        if (((control30.Name == ("alarma" + num)) && (Convert.ToByte(control30.Tag) > 0)) && (control30.Enabled && (control30.BackColor != Color.Black)))
+                                        if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                         {
-                                            foreach (Control control31 in control29.Controls)
+                                            foreach (Control etiqueta in grupo.Controls)
                                             {
-                                                if (control31 is Label)
+                                                if (etiqueta is Label)
                                                 {
-                                                    int x = control31.Location.X;
-                                                    Point point = control30.Location;
                                                     // For alarms the label must lie between 155 and 100
                                                     // pixels left of the field, with its top within 10
                                                     // pixels. For example, a field at X 400 takes a
                                                     // label whose X is from 246 to 299.
-                                                    if (((x > (point.X - 0x9b)) && (control31.Location.X < (control30.Location.X - 100))) && ((control31.Location.Y > (control30.Location.Y - 10)) && ((control31.Location.Y < (control30.Location.Y + 10)) && (control31.Enabled && (control31.BackColor != Color.Black)))))
+                                                    if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                     {
                                                         if ((num >= 0) && (num < 10))
                                                         {
-                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control29.Text + "---" + control31.Text, ((NumericUpDown)control30).Value.ToString());
+                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                         }
                                                         else
                                                         {
-                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + control29.Text + "---" + control31.Text, ((NumericUpDown)control30).Value.ToString());
+                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                         }
                                                     }
                                                 }
@@ -811,28 +766,26 @@ namespace Configurador_Valralin
                                         num++;
                                     }
                                 }
-                                if (control30 is ComboBox)
+                                if (campo is ComboBox)
                                 {
                                     num = 0;
                                     while (num < 0x68)
                                     {
-                                        if (((control30.Name == ("alarma" + num)) && (Convert.ToByte(control30.Tag) > 0)) && (control30.Enabled && (control30.BackColor != Color.Black)))
+                                        if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                         {
-                                            foreach (Control control32 in control29.Controls)
+                                            foreach (Control etiqueta in grupo.Controls)
                                             {
-                                                if (control32 is Label)
+                                                if (etiqueta is Label)
                                                 {
-                                                    int x = control32.Location.X;
-                                                    Point point = control30.Location;
-                                                    if (((x > (point.X - 0x9b)) && (control32.Location.X < (control30.Location.X - 100))) && ((control32.Location.Y > (control30.Location.Y - 10)) && ((control32.Location.Y < (control30.Location.Y + 10)) && (control32.Enabled && (control32.BackColor != Color.Black)))))
+                                                    if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                     {
                                                         if ((num >= 0) && (num < 10))
                                                         {
-                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control29.Text + "---" + control32.Text, control30.Text);
+                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, campo.Text);
                                                         }
                                                         else
                                                         {
-                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + control29.Text + "---" + control32.Text, control30.Text);
+                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, campo.Text);
                                                         }
                                                     }
                                                 }
@@ -844,34 +797,32 @@ namespace Configurador_Valralin
                             }
                         }
                     }
-                    foreach (Control control33 in this.tab_alarmas2.Controls)
+                    foreach (Control grupo in this.tab_alarmas2.Controls)
                     {
-                        if (control33 is GroupBox)
+                        if (grupo is GroupBox)
                         {
-                            foreach (Control control34 in control33.Controls)
+                            foreach (Control campo in grupo.Controls)
                             {
-                                if (control34 is NumericUpDown)
+                                if (campo is NumericUpDown)
                                 {
                                     num = 0;
                                     while (num < 0x68)
                                     {
-                                        if (((control34.Name == ("alarma" + num)) && (Convert.ToByte(control34.Tag) > 0)) && (control34.Enabled && (control34.BackColor != Color.Black)))
+                                        if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                         {
-                                            foreach (Control control35 in control33.Controls)
+                                            foreach (Control etiqueta in grupo.Controls)
                                             {
-                                                if (control35 is Label)
+                                                if (etiqueta is Label)
                                                 {
-                                                    int x = control35.Location.X;
-                                                    Point point = control34.Location;
-                                                    if (((x > (point.X - 0x9b)) && (control35.Location.X < (control34.Location.X - 100))) && ((control35.Location.Y > (control34.Location.Y - 10)) && ((control35.Location.Y < (control34.Location.Y + 10)) && (control35.Enabled && (control35.BackColor != Color.Black)))))
+                                                    if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                     {
                                                         if ((num >= 0) && (num < 10))
                                                         {
-                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control33.Text + "---" + control35.Text, ((NumericUpDown)control34).Value.ToString());
+                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                         }
                                                         else
                                                         {
-                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + control33.Text + "---" + control35.Text, ((NumericUpDown)control34).Value.ToString());
+                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                         }
                                                     }
                                                 }
@@ -880,28 +831,26 @@ namespace Configurador_Valralin
                                         num++;
                                     }
                                 }
-                                if (control34 is ComboBox)
+                                if (campo is ComboBox)
                                 {
                                     num = 0;
                                     while (num < 0x68)
                                     {
-                                        if (((control34.Name == ("alarma" + num)) && (Convert.ToByte(control34.Tag) > 0)) && (control34.Enabled && (control34.BackColor != Color.Black)))
+                                        if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                         {
-                                            foreach (Control control36 in control33.Controls)
+                                            foreach (Control etiqueta in grupo.Controls)
                                             {
-                                                if (control36 is Label)
+                                                if (etiqueta is Label)
                                                 {
-                                                    int x = control36.Location.X;
-                                                    Point point = control34.Location;
-                                                    if (((x > (point.X - 0x9b)) && (control36.Location.X < (control34.Location.X - 100))) && ((control36.Location.Y > (control34.Location.Y - 10)) && ((control36.Location.Y < (control34.Location.Y + 10)) && (control36.Enabled && (control36.BackColor != Color.Black)))))
+                                                    if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                     {
                                                         if ((num >= 0) && (num < 10))
                                                         {
-                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control33.Text + "---" + control36.Text, ((ComboBox)control34).Text);
+                                                            iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                         }
                                                         else
                                                         {
-                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + control33.Text + "---" + control36.Text, ((ComboBox)control34).Text);
+                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                         }
                                                     }
                                                 }
@@ -917,13 +866,13 @@ namespace Configurador_Valralin
                     // list is loaded.
                     if (this.ListConmutacion.Count > 0)
                     {
-                        foreach (Control control37 in this.tab_alarmas3.Controls)
+                        foreach (Control grupo in this.tab_alarmas3.Controls)
                         {
-                            if (control37 is GroupBox)
+                            if (grupo is GroupBox)
                             {
-                                foreach (Control control38 in control37.Controls)
+                                foreach (Control campo in grupo.Controls)
                                 {
-                                    if (control38 is ComboBox)
+                                    if (campo is ComboBox)
                                     {
                                         // With switching present, combo boxes alarma104 to
                                         // alarma110 are saved. Since every index here is 104 or
@@ -931,17 +880,15 @@ namespace Configurador_Valralin
                                         num = 0x68;
                                         while (num < 0x6f)
                                         {
-                                            if ((((control38.Name == ("alarma" + num)) && (Convert.ToByte(control38.Tag) > 0)) && control38.Enabled) && (control38.BackColor != Color.Black))
+                                            if ((((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                             {
-                                                foreach (Control control39 in control37.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control39 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control39.Location.X;
-                                                        Point point = control38.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control39.Location.X < (control38.Location.X - 100))) && ((control39.Location.Y > (control38.Location.Y - 10)) && ((control39.Location.Y < (control38.Location.Y + 10)) && (control39.Enabled && (control39.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
-                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + control37.Text + "---" + control39.Text, ((ComboBox)control38).Text);
+                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                         }
                                                     }
                                                 }
@@ -956,17 +903,15 @@ namespace Configurador_Valralin
                                             num = 0;
                                             while (num < 0x68)
                                             {
-                                                if ((((control38.Name == ("alarma" + num)) && (Convert.ToByte(control38.Tag) > 0)) && control38.Enabled) && (control38.BackColor != Color.Black))
+                                                if ((((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                                 {
-                                                    foreach (Control control40 in control37.Controls)
+                                                    foreach (Control etiqueta in grupo.Controls)
                                                     {
-                                                        if (control40 is Label)
+                                                        if (etiqueta is Label)
                                                         {
-                                                            int x = control40.Location.X;
-                                                            Point point = control38.Location;
-                                                            if (((x > (point.X - 0x9b)) && (control40.Location.X < (control38.Location.X - 100))) && ((control40.Location.Y > (control38.Location.Y - 10)) && ((control40.Location.Y < (control38.Location.Y + 10)) && (control40.Enabled && (control40.BackColor != Color.Black)))))
+                                                            if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control37.Text + "---" + control40.Text, ((ComboBox)control38).Text);
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -980,28 +925,26 @@ namespace Configurador_Valralin
                                     }
                                     // Numeric fields on this tab are saved only with external
                                     // switching, and only for alarma0 to alarma103.
-                                    if ((control38 is NumericUpDown) && this.ConmExtern)
+                                    if ((campo is NumericUpDown) && this.ConmExtern)
                                     {
                                         num = 0;
                                         while (num < 0x68)
                                         {
-                                            if (((control38.Name == ("alarma" + num)) && (Convert.ToByte(control38.Tag) > 0)) && (control38.Enabled && (control38.BackColor != Color.Black)))
+                                            if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                             {
-                                                foreach (Control control41 in control37.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control41 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control41.Location.X;
-                                                        Point point = control38.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control41.Location.X < (control38.Location.X - 100))) && ((control41.Location.Y > (control38.Location.Y - 10)) && ((control41.Location.Y < (control38.Location.Y + 10)) && (control41.Enabled && (control41.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control37.Text + "---" + control41.Text, ((NumericUpDown)control38).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control37.Text + "---" + control41.Text, ((NumericUpDown)control38).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                         }
                                                     }
@@ -1016,30 +959,28 @@ namespace Configurador_Valralin
                     }
                     else
                     {
-                        foreach (Control control42 in this.tab_alarmas3.Controls)
+                        foreach (Control grupo in this.tab_alarmas3.Controls)
                         {
-                            if (control42 is GroupBox)
+                            if (grupo is GroupBox)
                             {
-                                foreach (Control control43 in control42.Controls)
+                                foreach (Control campo in grupo.Controls)
                                 {
-                                    if (control43 is ComboBox)
+                                    if (campo is ComboBox)
                                     {
                                         // Without switching, combo boxes alarma32 to alarma103 are
                                         // saved. Numeric fields go up to alarma110.
                                         num = 0x20;
                                         while (num < 0x68)
                                         {
-                                            if ((((control43.Name == ("alarma" + num)) && (Convert.ToByte(control43.Tag) > 0)) && control43.Enabled) && (control43.BackColor != Color.Black))
+                                            if ((((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                             {
-                                                foreach (Control control44 in control42.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control44 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control44.Location.X;
-                                                        Point point = control43.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control44.Location.X < (control43.Location.X - 100))) && ((control44.Location.Y > (control43.Location.Y - 10)) && ((control44.Location.Y < (control43.Location.Y + 10)) && (control44.Enabled && (control44.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
-                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + control42.Text + "---" + control44.Text, ((ComboBox)control43).Text);
+                                                            iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                         }
                                                     }
                                                 }
@@ -1047,28 +988,26 @@ namespace Configurador_Valralin
                                             num++;
                                         }
                                     }
-                                    if (control43 is NumericUpDown)
+                                    if (campo is NumericUpDown)
                                     {
                                         num = 0x20;
                                         while (num < 0x6f)
                                         {
-                                            if ((((control43.Name == ("alarma" + num)) && (Convert.ToByte(control43.Tag) > 0)) && control43.Enabled) && (control43.BackColor != Color.Black))
+                                            if ((((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                             {
-                                                foreach (Control control45 in control42.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control45 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control45.Location.X;
-                                                        Point point = control43.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control45.Location.X < (control43.Location.X - 100))) && ((control45.Location.Y > (control43.Location.Y - 10)) && ((control45.Location.Y < (control43.Location.Y + 10)) && (control45.Enabled && (control45.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control42.Text + "---" + control45.Text, ((NumericUpDown)control43).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control42.Text + "---" + control45.Text, ((NumericUpDown)control43).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                         }
                                                     }
@@ -1085,34 +1024,32 @@ namespace Configurador_Valralin
                     // group list is loaded. They go into the same "Alarmas" category.
                     if (this.ListGrupo.Count > 0)
                     {
-                        foreach (Control control46 in this.tp_AlProg.Controls)
+                        foreach (Control grupo in this.tp_AlProg.Controls)
                         {
-                            if (control46 is GroupBox)
+                            if (grupo is GroupBox)
                             {
-                                foreach (Control control47 in control46.Controls)
+                                foreach (Control campo in grupo.Controls)
                                 {
-                                    if (control47 is NumericUpDown)
+                                    if (campo is NumericUpDown)
                                     {
                                         num = 0;
                                         while (num < 0x68)
                                         {
-                                            if (((control47.Name == ("alarma" + num)) && (Convert.ToByte(control47.Tag) > 0)) && (control47.Enabled && (control47.BackColor != Color.Black)))
+                                            if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                             {
-                                                foreach (Control control48 in control46.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control48 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control48.Location.X;
-                                                        Point point = control47.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control48.Location.X < (control47.Location.X - 100))) && ((control48.Location.Y > (control47.Location.Y - 10)) && ((control48.Location.Y < (control47.Location.Y + 10)) && (control48.Enabled && (control48.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control46.Text + "---" + control48.Text, ((NumericUpDown)control47).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control46.Text + "---" + control48.Text, ((NumericUpDown)control47).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                         }
                                                     }
@@ -1121,28 +1058,26 @@ namespace Configurador_Valralin
                                             num++;
                                         }
                                     }
-                                    if (control47 is ComboBox)
+                                    if (campo is ComboBox)
                                     {
                                         num = 0;
                                         while (num < 0x68)
                                         {
-                                            if (((control47.Name == ("alarma" + num)) && (Convert.ToByte(control47.Tag) > 0)) && (control47.Enabled && (control47.BackColor != Color.Black)))
+                                            if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                             {
-                                                foreach (Control control49 in control46.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control49 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control49.Location.X;
-                                                        Point point = control47.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control49.Location.X < (control47.Location.X - 100))) && ((control49.Location.Y > (control47.Location.Y - 10)) && ((control49.Location.Y < (control47.Location.Y + 10)) && (control49.Enabled && (control49.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control46.Text + "---" + control49.Text, ((ComboBox)control47).Text);
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control46.Text + "---" + control49.Text, ((ComboBox)control47).Text);
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -1159,34 +1094,32 @@ namespace Configurador_Valralin
                     // use the tb_2Zero group box caption.
                     if (this.hay_2Zero)
                     {
-                        foreach (Control control50 in this.tb_2Zero.Controls)
+                        foreach (Control grupo in this.tb_2Zero.Controls)
                         {
-                            if (control50 is GroupBox)
+                            if (grupo is GroupBox)
                             {
-                                foreach (Control control51 in control50.Controls)
+                                foreach (Control campo in grupo.Controls)
                                 {
-                                    if (control51 is NumericUpDown)
+                                    if (campo is NumericUpDown)
                                     {
                                         num = 0x75;
                                         while (num < 120)
                                         {
-                                            if (((((control51.Name == ("alarma" + num)) && (control51.BackColor != Color.Black)) && ((Convert.ToByte(control51.Tag) > 0) && control51.Enabled)) && (control51.BackColor != Color.Black)) && control51.Enabled)
+                                            if (((((campo.Name == ("alarma" + num)) && (campo.BackColor != Color.Black)) && ((Convert.ToByte(campo.Tag) > 0) && campo.Enabled)) && (campo.BackColor != Color.Black)) && campo.Enabled)
                                             {
-                                                foreach (Control control52 in control50.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control52 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control52.Location.X;
-                                                        Point point = control51.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control52.Location.X < (control51.Location.X - 100))) && ((control52.Location.Y > (control51.Location.Y - 10)) && ((control52.Location.Y < (control51.Location.Y + 10)) && (control52.Enabled && (control52.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control50.Text + "---" + control52.Text, ((NumericUpDown)control51).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control50.Text + "---" + control52.Text, ((NumericUpDown)control51).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                         }
                                                     }
@@ -1195,28 +1128,26 @@ namespace Configurador_Valralin
                                             num++;
                                         }
                                     }
-                                    if (control51 is ComboBox)
+                                    if (campo is ComboBox)
                                     {
                                         num = 0x75;
                                         while (num < 120)
                                         {
-                                            if (((((control51.Name == ("alarma" + num)) && (control51.BackColor != Color.Black)) && ((Convert.ToByte(control51.Tag) > 0) && control51.Enabled)) && (control51.BackColor != Color.Black)) && control51.Enabled)
+                                            if (((((campo.Name == ("alarma" + num)) && (campo.BackColor != Color.Black)) && ((Convert.ToByte(campo.Tag) > 0) && campo.Enabled)) && (campo.BackColor != Color.Black)) && campo.Enabled)
                                             {
-                                                foreach (Control control53 in control50.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control53 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control53.Location.X;
-                                                        Point point = control51.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control53.Location.X < (control51.Location.X - 100))) && ((control53.Location.Y > (control51.Location.Y - 10)) && ((control53.Location.Y < (control51.Location.Y + 10)) && (control53.Enabled && (control53.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control50.Text + "---" + control53.Text, ((ComboBox)control51).Text);
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control50.Text + "---" + control53.Text, ((ComboBox)control51).Text);
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -1233,34 +1164,32 @@ namespace Configurador_Valralin
                     // This does not depend on the group list.
                     if (this.hay_nparam2z)
                     {
-                        foreach (Control control54 in this.tp_AlProg.Controls)
+                        foreach (Control grupo in this.tp_AlProg.Controls)
                         {
-                            if (control54 is GroupBox)
+                            if (grupo is GroupBox)
                             {
-                                foreach (Control control55 in control54.Controls)
+                                foreach (Control campo in grupo.Controls)
                                 {
-                                    if (control55 is NumericUpDown)
+                                    if (campo is NumericUpDown)
                                     {
                                         num = 0x6f;
                                         while (num < 0x75)
                                         {
-                                            if (((control55.Name == ("alarma" + num)) && (Convert.ToByte(control55.Tag) > 0)) && (control55.Enabled && (control55.BackColor != Color.Black)))
+                                            if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                             {
-                                                foreach (Control control56 in control54.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control56 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control56.Location.X;
-                                                        Point point = control55.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control56.Location.X < (control55.Location.X - 100))) && ((control56.Location.Y > (control55.Location.Y - 10)) && ((control56.Location.Y < (control55.Location.Y + 10)) && (control56.Enabled && (control56.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control54.Text + "---" + control56.Text, ((NumericUpDown)control55).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control54.Text + "---" + control56.Text, ((NumericUpDown)control55).Value.ToString());
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                         }
                                                     }
@@ -1269,28 +1198,26 @@ namespace Configurador_Valralin
                                             num++;
                                         }
                                     }
-                                    if (control55 is ComboBox)
+                                    if (campo is ComboBox)
                                     {
                                         num = 0x6f;
                                         while (num < 0x75)
                                         {
-                                            if (((control55.Name == ("alarma" + num)) && (Convert.ToByte(control55.Tag) > 0)) && (control55.Enabled && (control55.BackColor != Color.Black)))
+                                            if (((campo.Name == ("alarma" + num)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                             {
-                                                foreach (Control control57 in control54.Controls)
+                                                foreach (Control etiqueta in grupo.Controls)
                                                 {
-                                                    if (control57 is Label)
+                                                    if (etiqueta is Label)
                                                     {
-                                                        int x = control57.Location.X;
-                                                        Point point = control55.Location;
-                                                        if (((x > (point.X - 0x9b)) && (control57.Location.X < (control55.Location.X - 100))) && ((control57.Location.Y > (control55.Location.Y - 10)) && ((control57.Location.Y < (control55.Location.Y + 10)) && (control57.Enabled && (control57.BackColor != Color.Black)))))
+                                                        if (((etiqueta.Location.X > (campo.Location.X - 0x9b)) && (etiqueta.Location.X < (campo.Location.X - 100))) && ((etiqueta.Location.Y > (campo.Location.Y - 10)) && ((etiqueta.Location.Y < (campo.Location.Y + 10)) && (etiqueta.Enabled && (etiqueta.BackColor != Color.Black)))))
                                                         {
                                                             if ((num >= 0) && (num < 10))
                                                             {
-                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + control54.Text + "---" + control57.Text, ((ComboBox)control55).Text);
+                                                                iniStructure.AddValue("Alarmas", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + control54.Text + "---" + control57.Text, ((ComboBox)control55).Text);
+                                                                iniStructure.AddValue("Alarmas", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -1309,15 +1236,15 @@ namespace Configurador_Valralin
                     if (this.hay_2Zero)
                     {
                         iniStructure.AddCategory("2ºCero");
-                        foreach (Control control58 in this.tb_2Zero.Controls)
+                        foreach (Control grupo in this.tb_2Zero.Controls)
                         {
-                            if (control58 is GroupBox)
+                            if (grupo is GroupBox)
                             {
-                                if ((control58.Name == "gb_Ent2Zero") || (control58.Name == "gb_Sal2Zero"))
+                                if ((grupo.Name == "gb_Ent2Zero") || (grupo.Name == "gb_Sal2Zero"))
                                 {
-                                    foreach (Control control59 in control58.Controls)
+                                    foreach (Control campo in grupo.Controls)
                                     {
-                                        if (control59 is ComboBox)
+                                        if (campo is ComboBox)
                                         {
                                             // Only EntSal18 to EntSal23 are read from the input
                                             // and output boxes. All of these keys are two-digit,
@@ -1325,19 +1252,19 @@ namespace Configurador_Valralin
                                             num = 0x12;
                                             while (num < 0x18)
                                             {
-                                                if ((((control59.Name == ("EntSal" + num)) && (control59.BackColor != Color.Black)) && ((Convert.ToByte(control59.Tag) > 0) && control59.Enabled)) && (control59.BackColor != Color.Black))
+                                                if ((((campo.Name == ("EntSal" + num)) && (campo.BackColor != Color.Black)) && ((Convert.ToByte(campo.Tag) > 0) && campo.Enabled)) && (campo.BackColor != Color.Black))
                                                 {
-                                                    foreach (Control control60 in control58.Controls)
+                                                    foreach (Control etiqueta in grupo.Controls)
                                                     {
-                                                        if (((control60 is Label) && (control60.Name == ("lb_EntSal" + num))) && (num >= 0))
+                                                        if (((etiqueta is Label) && (etiqueta.Name == ("lb_EntSal" + num))) && (num >= 0))
                                                         {
                                                             if (num < 10)
                                                             {
-                                                                iniStructure.AddValue("2ºCero", "0" + num.ToString() + ". " + control58.Text + "---" + control60.Text, ((ComboBox)control59).Text);
+                                                                iniStructure.AddValue("2ºCero", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("2ºCero", num.ToString() + ". " + control58.Text + "---" + control60.Text, ((ComboBox)control59).Text);
+                                                                iniStructure.AddValue("2ºCero", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                             }
                                                         }
                                                     }
@@ -1347,11 +1274,11 @@ namespace Configurador_Valralin
                                         }
                                     }
                                 }
-                                else if ((control58.Name == "gb_Ampl") || (control58.Name == "gb_Frec"))
+                                else if ((grupo.Name == "gb_Ampl") || (grupo.Name == "gb_Frec"))
                                 {
-                                    foreach (Control control61 in control58.Controls)
+                                    foreach (Control campo in grupo.Controls)
                                     {
-                                        if (control61 is NumericUpDown)
+                                        if (campo is NumericUpDown)
                                         {
                                             // Amplitude and frequency fields SegZ1 to SegZ14 are
                                             // read. Both boxes can hold the same numbers, and the
@@ -1359,19 +1286,19 @@ namespace Configurador_Valralin
                                             num = 1;
                                             while (num < 15)
                                             {
-                                                if ((((control61.Name == ("SegZ" + num)) && (Convert.ToByte(control61.Tag) > 0)) && control61.Enabled) && (control61.BackColor != Color.Black))
+                                                if ((((campo.Name == ("SegZ" + num)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                                 {
-                                                    foreach (Control control62 in control58.Controls)
+                                                    foreach (Control etiqueta in grupo.Controls)
                                                     {
-                                                        if (((control62 is Label) && (control62.Name == ("lb_2z" + num))) && (num >= 0))
+                                                        if (((etiqueta is Label) && (etiqueta.Name == ("lb_2z" + num))) && (num >= 0))
                                                         {
                                                             if (num < 10)
                                                             {
-                                                                iniStructure.AddValue("2ºCero", "0" + num.ToString() + ". " + control58.Text + "---" + control62.Text, ((NumericUpDown)control61).Value.ToString());
+                                                                iniStructure.AddValue("2ºCero", "0" + num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                             else
                                                             {
-                                                                iniStructure.AddValue("2ºCero", num.ToString() + ". " + control58.Text + "---" + control62.Text, ((NumericUpDown)control61).Value.ToString());
+                                                                iniStructure.AddValue("2ºCero", num.ToString() + ". " + grupo.Text + "---" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                             }
                                                         }
                                                     }
@@ -1388,50 +1315,50 @@ namespace Configurador_Valralin
                         if (this.ListConmutacion.Count > 0)
                         {
                             iniStructure.AddCategory("Sincronizador");
-                            foreach (Control control63 in this.gb_Sincronizador.Controls)
+                            foreach (Control campo in this.gb_Sincronizador.Controls)
                             {
-                                if (control63 is NumericUpDown)
+                                if (campo is NumericUpDown)
                                 {
                                     // Fields Sincr1 to Sincr10 are saved. For numeric fields the
                                     // displayed text is stored, not Value.
                                     for (int k = 1; k < 11; k++)
                                     {
-                                        if ((((control63.Name == ("Sincr" + k)) && (Convert.ToByte(control63.Tag) > 0)) && control63.Enabled) && (control63.BackColor != Color.Black))
+                                        if ((((campo.Name == ("Sincr" + k)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                         {
-                                            foreach (Control control64 in this.gb_Sincronizador.Controls)
+                                            foreach (Control etiqueta in this.gb_Sincronizador.Controls)
                                             {
-                                                if (((control64 is Label) && (control64.Name == ("lb_Sincr" + k))) && (k >= 0))
+                                                if (((etiqueta is Label) && (etiqueta.Name == ("lb_Sincr" + k))) && (k >= 0))
                                                 {
                                                     if (k < 10)
                                                     {
-                                                        iniStructure.AddValue("Sincronizador", "0" + k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + control64.Text, control63.Text);
+                                                        iniStructure.AddValue("Sincronizador", "0" + k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + etiqueta.Text, campo.Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Sincronizador", k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + control64.Text, control63.Text);
+                                                        iniStructure.AddValue("Sincronizador", k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + etiqueta.Text, campo.Text);
                                                     }
                                                 }
                                             }
                                         }
                                     }
                                 }
-                                else if (control63 is ComboBox)
+                                else if (campo is ComboBox)
                                 {
                                     for (int k = 1; k < 11; k++)
                                     {
-                                        if ((((control63.Name == ("Sincr" + k)) && (Convert.ToByte(control63.Tag) > 0)) && control63.Enabled) && (control63.BackColor != Color.Black))
+                                        if ((((campo.Name == ("Sincr" + k)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                         {
-                                            foreach (Control control65 in this.gb_Sincronizador.Controls)
+                                            foreach (Control etiqueta in this.gb_Sincronizador.Controls)
                                             {
-                                                if (((control65 is Label) && (control65.Name == ("lb_Sincr" + k))) && (k >= 0))
+                                                if (((etiqueta is Label) && (etiqueta.Name == ("lb_Sincr" + k))) && (k >= 0))
                                                 {
                                                     if (k < 10)
                                                     {
-                                                        iniStructure.AddValue("Sincronizador", "0" + k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + control65.Text, ((ComboBox)control63).Text);
+                                                        iniStructure.AddValue("Sincronizador", "0" + k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("Sincronizador", k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + control65.Text, ((ComboBox)control63).Text);
+                                                        iniStructure.AddValue("Sincronizador", k.ToString() + ". " + this.gb_Sincronizador.Text + "---" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                 }
                                             }
@@ -1444,9 +1371,9 @@ namespace Configurador_Valralin
                     if (this.hay_J1939)
                     {
                         iniStructure.AddCategory("J1939");
-                        foreach (Control control66 in this.tb_J1939.Controls)
+                        foreach (Control campo in this.tb_J1939.Controls)
                         {
-                            if (control66 is NumericUpDown)
+                            if (campo is NumericUpDown)
                             {
                                 for (int k = 1; k < 7; k++)
                                 {
@@ -1454,21 +1381,21 @@ namespace Configurador_Valralin
                                     // is 113. J1939_1 to J1939_5 are always considered.
                                     if ((k < 6) || ((k == 6) && (this.verJ1939 >= 0x71)))
                                     {
-                                        if ((((control66.Name == ("J1939_" + k)) && (Convert.ToByte(control66.Tag) > 0)) && control66.Enabled) && (control66.BackColor != Color.Black))
+                                        if ((((campo.Name == ("J1939_" + k)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                         {
-                                            foreach (Control control67 in this.tb_J1939.Controls)
+                                            foreach (Control etiqueta in this.tb_J1939.Controls)
                                             {
-                                                if (((control67 is Label) && (control67.Name == ("lb_J1939_" + k))) && (k >= 0))
+                                                if (((etiqueta is Label) && (etiqueta.Name == ("lb_J1939_" + k))) && (k >= 0))
                                                 {
                                                     // k never exceeds 6, so every J1939 key is "0"
                                                     // followed by the label text.
                                                     if (k < 10)
                                                     {
-                                                        iniStructure.AddValue("J1939", "0" + control67.Text, ((NumericUpDown)control66).Value.ToString());
+                                                        iniStructure.AddValue("J1939", "0" + etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("J1939", control67.Text, ((NumericUpDown)control66).Value.ToString());
+                                                        iniStructure.AddValue("J1939", etiqueta.Text, ((NumericUpDown)campo).Value.ToString());
                                                     }
                                                 }
                                             }
@@ -1476,25 +1403,25 @@ namespace Configurador_Valralin
                                     }
                                 }
                             }
-                            else if (control66 is ComboBox)
+                            else if (campo is ComboBox)
                             {
                                 for (int k = 1; k < 7; k++)
                                 {
                                     if ((k < 6) || ((k == 6) && (this.verJ1939 >= 0x71)))
                                     {
-                                        if ((((control66.Name == ("J1939_" + k)) && (Convert.ToByte(control66.Tag) > 0)) && control66.Enabled) && (control66.BackColor != Color.Black))
+                                        if ((((campo.Name == ("J1939_" + k)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                         {
-                                            foreach (Control control68 in this.tb_J1939.Controls)
+                                            foreach (Control etiqueta in this.tb_J1939.Controls)
                                             {
-                                                if (((control68 is Label) && (control68.Name == ("lb_J1939_" + k))) && (k >= 0))
+                                                if (((etiqueta is Label) && (etiqueta.Name == ("lb_J1939_" + k))) && (k >= 0))
                                                 {
                                                     if (k < 10)
                                                     {
-                                                        iniStructure.AddValue("J1939", "0" + control68.Text, ((ComboBox)control66).Text);
+                                                        iniStructure.AddValue("J1939", "0" + etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                     else
                                                     {
-                                                        iniStructure.AddValue("J1939", control68.Text, ((ComboBox)control66).Text);
+                                                        iniStructure.AddValue("J1939", etiqueta.Text, ((ComboBox)campo).Text);
                                                     }
                                                 }
                                             }
@@ -1507,23 +1434,23 @@ namespace Configurador_Valralin
                     if (this.hay_PnAnunc)
                     {
                         iniStructure.AddCategory("PnAnunc");
-                        foreach (Control control69 in this.tb_Panel.Controls)
+                        foreach (Control campo in this.tb_Panel.Controls)
                         {
-                            if (control69 is ComboBox)
+                            if (campo is ComboBox)
                             {
                                 // Annunciator keys are only the index, from "01" to "17". No label
                                 // is used, so the meaning depends entirely on the position.
                                 for (int k = 1; k < 0x12; k++)
                                 {
-                                    if ((((control69.Name == ("cb_PnAnunc" + k)) && (Convert.ToByte(control69.Tag) > 0)) && control69.Enabled) && (control69.BackColor != Color.Black))
+                                    if ((((campo.Name == ("cb_PnAnunc" + k)) && (Convert.ToByte(campo.Tag) > 0)) && campo.Enabled) && (campo.BackColor != Color.Black))
                                     {
                                         if ((k >= 0) && (k < 10))
                                         {
-                                            iniStructure.AddValue("PnAnunc", "0" + k.ToString(), control69.Text);
+                                            iniStructure.AddValue("PnAnunc", "0" + k.ToString(), campo.Text);
                                         }
                                         else
                                         {
-                                            iniStructure.AddValue("PnAnunc", k.ToString(), control69.Text);
+                                            iniStructure.AddValue("PnAnunc", k.ToString(), campo.Text);
                                         }
                                     }
                                 }
@@ -1549,18 +1476,18 @@ namespace Configurador_Valralin
                             // matching field is eligible.
                             for (int k = 1; k < (this.NPuntosTemp + 1); k++)
                             {
-                                foreach (Control control70 in this.gb_Temperatura.Controls)
+                                foreach (Control campo in this.gb_Temperatura.Controls)
                                 {
-                                    if (((control70.Name == ("temp" + k)) && (Convert.ToByte(control70.Tag) > 0)) && (control70.Enabled && (control70.BackColor != Color.Black)))
+                                    if (((campo.Name == ("temp" + k)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                     {
-                                        iniStructure.AddValue("CSensores", "PuntoTemp" + k, control70.Text);
+                                        iniStructure.AddValue("CSensores", "PuntoTemp" + k, campo.Text);
                                     }
                                 }
-                                foreach (Control control71 in this.gb_Temperatura.Controls)
+                                foreach (Control campo in this.gb_Temperatura.Controls)
                                 {
-                                    if (((control71.Name == ("restemp" + k)) && (Convert.ToByte(control71.Tag) > 0)) && (control71.Enabled && (control71.BackColor != Color.Black)))
+                                    if (((campo.Name == ("restemp" + k)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                     {
-                                        iniStructure.AddValue("CSensores", "PuntoResTemp" + k, control71.Text);
+                                        iniStructure.AddValue("CSensores", "PuntoResTemp" + k, campo.Text);
                                     }
                                 }
                             }
@@ -1575,18 +1502,18 @@ namespace Configurador_Valralin
                             }
                             for (int k = 1; k < (this.NPuntosPres + 1); k++)
                             {
-                                foreach (Control control72 in this.gb_Presion.Controls)
+                                foreach (Control campo in this.gb_Presion.Controls)
                                 {
-                                    if (((control72.Name == ("pres" + k)) && (Convert.ToByte(control72.Tag) > 0)) && (control72.Enabled && (control72.BackColor != Color.Black)))
+                                    if (((campo.Name == ("pres" + k)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                     {
-                                        iniStructure.AddValue("CSensores", "PuntoPres" + k, control72.Text);
+                                        iniStructure.AddValue("CSensores", "PuntoPres" + k, campo.Text);
                                     }
                                 }
-                                foreach (Control control73 in this.gb_Presion.Controls)
+                                foreach (Control campo in this.gb_Presion.Controls)
                                 {
-                                    if (((control73.Name == ("respres" + k)) && (Convert.ToByte(control73.Tag) > 0)) && (control73.Enabled && (control73.BackColor != Color.Black)))
+                                    if (((campo.Name == ("respres" + k)) && (Convert.ToByte(campo.Tag) > 0)) && (campo.Enabled && (campo.BackColor != Color.Black)))
                                     {
-                                        iniStructure.AddValue("CSensores", "PuntoResPres" + k, control73.Text);
+                                        iniStructure.AddValue("CSensores", "PuntoResPres" + k, campo.Text);
                                     }
                                 }
                             }
