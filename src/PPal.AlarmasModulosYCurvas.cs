@@ -238,7 +238,7 @@ namespace Configurador_Valralin
             int canId = 0x05000100;
             byte[] dat = new byte[3];
 
-            dat[0] = (byte)12; dat[1] = (byte)0; dat[2] = (byte)0;
+            dat[0] = 12; dat[1] = 0; dat[2] = 0;
 
             cc.L_Hilo_CAN.Enviar_Mensaje_CAN(canId, dat, 3);
         }
@@ -248,7 +248,7 @@ namespace Configurador_Valralin
             int canId = 0x05000100;
             byte[] dat = new byte[3];
 
-            dat[0] = (byte)13; dat[1] = (byte)0; dat[2] = (byte)0;
+            dat[0] = 13; dat[1] = 0; dat[2] = 0;
 
             cc.L_Hilo_CAN.Enviar_Mensaje_CAN(canId, dat, 3);
         }
@@ -296,7 +296,7 @@ namespace Configurador_Valralin
             canId = 0x3000209;
             // This single byte, 0x01, is reused as the payload of every message below, each sent
             // with length 1.
-            dat[0] = (byte)(0x01);
+            dat[0] = 0x01;
 
             cc.L_Hilo_CAN.Enviar_Mensaje_CAN(canId, dat, 1);
 
@@ -387,9 +387,9 @@ namespace Configurador_Valralin
             int canId = 0x5000102;
             byte[] dat = new byte[3];
                  
-            dat[0] = (byte)0x1E;
-            dat[1] = (byte)0x01;
-            dat[2] = (byte)0x00;
+            dat[0] = 0x1E;
+            dat[1] = 0x01;
+            dat[2] = 0x00;
             cc.L_Hilo_CAN.Enviar_Mensaje_CAN(canId, dat, 3);
         }
         #endregion
@@ -535,7 +535,7 @@ namespace Configurador_Valralin
                     if (maxX > minX)
                     {
                         div = maxX - vPuntos[i].X;
-                        relacion = (float)((float)minX / ((float)maxX - (float)minX));
+                        relacion = (float)minX / (maxX - minX);
                         relacion = relacion * div;
                     }
                     else
@@ -569,7 +569,7 @@ namespace Configurador_Valralin
 
                 // relTok is data units per pixel across the 430 px span used by the points.
                 float relTokX = (float)((maxX - minX) / 430.0f);
-                float relTokY = (float)((float)(maxY - minY) / 260.0f);
+                float relTokY = (maxY - minY) / 260.0f;
 
                 for (byte neje = 0; neje < 11; neje++)
                 {
@@ -717,7 +717,7 @@ namespace Configurador_Valralin
             if (hay_CSensor == true && cb_NPuntos.Text != "0" && PLeidosTemp > 0)
             {
                 relTokX = (float)((maxX - minX) / 430.0f);
-                relTokY = (float)((float)(maxY - minY) / 260.0f);
+                relTokY = (maxY - minY) / 260.0f;
 
                 if (e.X > 25 && e.Y < (pn_GraphTemp.Height - 25))
                 {
@@ -886,7 +886,7 @@ namespace Configurador_Valralin
                     if (maxXP > minXP)
                     {
                         div = maxXP - vPuntos[i].X;
-                        relacion = (float)((float)minXP / ((float)maxXP - (float)minXP));
+                        relacion = (float)minXP / (maxXP - minXP);
                         relacion = relacion * div;
                     }
                     else
@@ -902,7 +902,7 @@ namespace Configurador_Valralin
                     if (maxYP > minYP)
                     {
                         div = maxYP - vPuntos[i].Y;
-                        relacion = (float)((float)minYP / ((float)maxYP - (float)minYP));
+                        relacion = (float)minYP / (maxYP - minYP);
                         relacion = relacion * div;
                         ValRelYP = Convert.ToInt32(vPuntos[i].Y - relacion);
 
@@ -923,7 +923,7 @@ namespace Configurador_Valralin
 
 
                 float relTokX = (float)((maxXP - minXP) / 430.0f);
-                float relTokY = (float)((float)(maxYP - minYP) / 260.0f);
+                float relTokY = (maxYP - minYP) / 260.0f;
 
                 for (byte neje = 0; neje < 11; neje++)
                 {
@@ -958,7 +958,7 @@ namespace Configurador_Valralin
             if (hay_CSensor == true && cb_NPuntosP.Text != "0" && PLeidosPres > 0)
             {
                 relTokX = (float)((maxXP - minXP) / 430.0f);
-                relTokY = (float)((float)(maxYP - minYP) / 260.0f);
+                relTokY = (maxYP - minYP) / 260.0f;
 
                 if (e.X > 25 && e.Y < (pn_GraphPres.Height - 25))
                 {

@@ -36,10 +36,10 @@ namespace Configurador_Valralin {
                 // Each digit is sent as its numeric value, not as ASCII: subtracting 48 ('0')
                 // turns '7' into 7, so "1234" gives bytes 1,2,3,4. A code that is not four
                 // digits (shorter, longer or with another character) lands in the catch.
-                data[1] = (byte) (text[0] - (byte) 48);
-                data[2] = (byte) (text[1] - (byte) 48);
-                data[3] = (byte) (text[2] - (byte) 48);
-                data[4] = (byte) (text[3] - (byte) 48);
+                data[1] = (byte) (text[0] - 48);
+                data[2] = (byte) (text[1] - 48);
+                data[3] = (byte) (text[2] - 48);
+                data[4] = (byte) (text[3] - 48);
                 if (text.Length != 4 || data[1] > 9 || data[2] > 9 || data[3] > 9 || data[4] > 9)
                   throw new FormatException();
               } catch (Exception) {
@@ -79,10 +79,10 @@ namespace Configurador_Valralin {
             if (tb_mantenimiento1.Text == tb_mantenimiento2.Text) {
 
               try {
-                data[1] = (byte) (text[0] - (byte) 48);
-                data[2] = (byte) (text[1] - (byte) 48);
-                data[3] = (byte) (text[2] - (byte) 48);
-                data[4] = (byte) (text[3] - (byte) 48);
+                data[1] = (byte) (text[0] - 48);
+                data[2] = (byte) (text[1] - 48);
+                data[3] = (byte) (text[2] - 48);
+                data[4] = (byte) (text[3] - 48);
                 if (text.Length != 4 || data[1] > 9 || data[2] > 9 || data[3] > 9 || data[4] > 9)
                   throw new FormatException();
               } catch (Exception) {
@@ -118,10 +118,10 @@ namespace Configurador_Valralin {
             if (tb_supervisor1.Text == tb_supervisor2.Text) {
 
               try {
-                data[1] = (byte) (text[0] - (byte) 48);
-                data[2] = (byte) (text[1] - (byte) 48);
-                data[3] = (byte) (text[2] - (byte) 48);
-                data[4] = (byte) (text[3] - (byte) 48);
+                data[1] = (byte) (text[0] - 48);
+                data[2] = (byte) (text[1] - 48);
+                data[3] = (byte) (text[2] - 48);
+                data[4] = (byte) (text[3] - 48);
                 if (text.Length != 4 || data[1] > 9 || data[2] > 9 || data[3] > 9 || data[4] > 9)
                   throw new FormatException();
               } catch (Exception) {

@@ -195,7 +195,7 @@ namespace Configurador_Valralin
                     Datos[2] = (byte)(r.desde.Minute);
                     Datos[3] = (byte)(r.hasta.Hour);
                     Datos[4] = (byte)(r.hasta.Minute);
-                    Datos[5] = (byte)(r.bru);
+                    Datos[5] = r.bru;
                     dias_escritos |= 1L << (r.dia * 5 + r.index - 1);
                     // Datos is reused across frames, but bytes 0–5 are all rewritten before each
                     // send, and only 6 bytes go out.
@@ -213,11 +213,11 @@ namespace Configurador_Valralin
                 if ((dias_escritos & (1L << i)) == 0)
                 {
                     Datos[0] = (byte)((i / 5 + 1) * 10 + i % 5);
-                    Datos[1] = (byte)(0);
-                    Datos[2] = (byte)(0);
-                    Datos[3] = (byte)(0);
-                    Datos[4] = (byte)(0);
-                    Datos[5] = (byte)(0);
+                    Datos[1] = 0;
+                    Datos[2] = 0;
+                    Datos[3] = 0;
+                    Datos[4] = 0;
+                    Datos[5] = 0;
                     cc.L_Hilo_CAN.Enviar_Mensaje_CAN(ID, Datos, 6);
                 }
             }

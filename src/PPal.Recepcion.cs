@@ -1693,7 +1693,7 @@ namespace Configurador_Valralin
                         {
                             // Values are compared as decimals against the control limits. Rejected
                             // values are reported and leave the control unchanged.
-                            if ((((decimal)dat_2Zero[cont_2cero - 1]) >= ((NumericUpDown)ctr2cero).Minimum) && ((decimal)dat_2Zero[cont_2cero - 1] <= ((NumericUpDown)ctr2cero).Maximum))
+                            if ((dat_2Zero[cont_2cero - 1] >= ((NumericUpDown)ctr2cero).Minimum) && (dat_2Zero[cont_2cero - 1] <= ((NumericUpDown)ctr2cero).Maximum))
                             {
                                 ((NumericUpDown)ctr2cero).Value = Convert.ToDecimal(dat_2Zero[cont_2cero - 1]);
                             }
@@ -1711,7 +1711,7 @@ namespace Configurador_Valralin
                     {
                         if (ctr2cero.Name == "SegZ" + cont_2cero && Convert.ToByte(ctr2cero.Tag) > 0 && ctr2cero is NumericUpDown)
                         {
-                            if ((((decimal)dat_2Zero[cont_2cero - 1]) >= ((NumericUpDown)ctr2cero).Minimum) && ((decimal)dat_2Zero[cont_2cero - 1] <= ((NumericUpDown)ctr2cero).Maximum))
+                            if ((dat_2Zero[cont_2cero - 1] >= ((NumericUpDown)ctr2cero).Minimum) && (dat_2Zero[cont_2cero - 1] <= ((NumericUpDown)ctr2cero).Maximum))
                             {
                                 ((NumericUpDown)ctr2cero).Value = Convert.ToDecimal(dat_2Zero[cont_2cero - 1]);
                             }
@@ -1815,7 +1815,7 @@ namespace Configurador_Valralin
                             // checked for combos. The combo error text does not include the limit.
                             if (ctrsinc is NumericUpDown)
                             {
-                                if ((((decimal)dat_Sincro[cont_sinc - 1]) >= ((NumericUpDown)ctrsinc).Minimum) && ((decimal)dat_Sincro[cont_sinc - 1] <= ((NumericUpDown)ctrsinc).Maximum))
+                                if ((dat_Sincro[cont_sinc - 1] >= ((NumericUpDown)ctrsinc).Minimum) && (dat_Sincro[cont_sinc - 1] <= ((NumericUpDown)ctrsinc).Maximum))
                                 {
                                     ((NumericUpDown)ctrsinc).Value = Convert.ToDecimal(dat_Sincro[cont_sinc - 1]);
                                 }
@@ -1936,7 +1936,7 @@ namespace Configurador_Valralin
                             // Paso de ushort a short
                             if (ctrtemper.Name == "temp" + (cont_t + 1))
                             {
-                                ((NumericUpDown)ctrtemper).Value = (decimal)(((System.Int16)(dat_CSensor[cont_t * 2])));
+                                ((NumericUpDown)ctrtemper).Value = (System.Int16)dat_CSensor[cont_t * 2];
                             }
                             else if (ctrtemper.Name == "restemp" + (cont_t + 1))
                             {

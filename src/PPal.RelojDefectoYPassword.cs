@@ -550,7 +550,7 @@ namespace Configurador_Valralin
                 // These thresholds are set from the dialog's reference data after the INI pass, so
                 // they overwrite any INI values for the same controls. Fases is used directly as
                 // the combo index.
-                umbrales1.SelectedIndex = (int)m.datref.Fases;
+                umbrales1.SelectedIndex = m.datref.Fases;
                 // The thresholds are set to ±10% of nominal, for example 230 V gives 253 and 207,
                 // and 50 Hz gives 55 and 45. NumericUpDown.Value throws if a result falls outside
                 // the control's Minimum/Maximum, and these values are not range-checked the way
