@@ -60,19 +60,18 @@ namespace Configurador_Valralin
 				nm_MD.Value = Convert.ToDecimal(rect.desde.Minute);
 				nm_HH.Value = Convert.ToDecimal(rect.hasta.Hour);
 				nm_MH.Value = Convert.ToDecimal(rect.hasta.Minute);
-				// Mode codes match C_AUTO, C_TEST and C_LOCKED; any other value leaves the
-				// designer default, Auto, checked.
-				if(rect.bru == 2)
+				// Any other mode code leaves the designer default, Auto, checked.
+				if(rect.bru == C_AUTO)
 				{
 					this.rb_Auto.Checked = true;
 				}
 				else
 				{
-					if(rect.bru == 3)
+					if(rect.bru == C_TEST)
 					{
 						this.rb_Test.Checked = true;
 					}
-					else if(rect.bru == 1)
+					else if(rect.bru == C_LOCKED)
 					{
 						this.rb_Locked.Checked = true;
 					}
