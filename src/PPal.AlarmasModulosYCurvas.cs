@@ -546,19 +546,18 @@ namespace Configurador_Valralin
                     }
                     ValRelX = Convert.ToInt32(vPuntos[i].X - relacion);
 
+                    // The arithmetic is integer, so the fraction is truncated. An axis whose
+                    // values are all equal has no range: its points sit at the origin, 35 px.
+                    vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
 
                     if (maxY > minY)
                     {
-                        // The arithmetic is integer, so the fraction is truncated. An axis whose
-                        // values are all equal has no range: its points sit at the origin, 35 px.
                         // Y is scaled by its range directly, since a scaling through maxY has no
                         // value when maxY is 0.
-                        vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
                         vPuntosG[i].Y = pn_GraphTemp.Height - ((vPuntos[i].Y - minY) * 260 / (maxY - minY) + 35);
                     }
                     else
                     {
-                        vPuntosG[i].X = (maxX > minX) ? ValRelX * 430 / maxX + 35 : 35;
                         vPuntosG[i].Y = pn_GraphTemp.Height - 35;
                     }
 
@@ -898,6 +897,9 @@ namespace Configurador_Valralin
 
                     ValRelXP = Convert.ToInt32(vPuntos[i].X - relacion);
 
+                    // As with temperature, the point lands at (X-min)*430/(max-min)+35, or at
+                    // the origin when all X values are equal.
+                    vPuntosG[i].X = (maxXP > minXP) ? ValRelXP * 430 / maxXP + 35 : 35;
 
                     if (maxYP > minYP)
                     {
@@ -905,15 +907,10 @@ namespace Configurador_Valralin
                         relacion = (float)minYP / (maxYP - minYP);
                         relacion = relacion * div;
                         ValRelYP = Convert.ToInt32(vPuntos[i].Y - relacion);
-
-                        // As with temperature, the point lands at (X-min)*430/(max-min)+35, or at
-                        // the origin when all X values are equal.
-                        vPuntosG[i].X = (maxXP > minXP) ? ValRelXP * 430 / maxXP + 35 : 35;
                         vPuntosG[i].Y = pn_GraphPres.Height - (ValRelYP * 260 / maxYP + 35);
                     }
                     else
                     {
-                        vPuntosG[i].X = (maxXP > minXP) ? ValRelXP * 430 / maxXP + 35 : 35;
                         vPuntosG[i].Y = pn_GraphPres.Height - 35;
                     }
 
